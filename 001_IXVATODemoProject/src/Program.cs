@@ -1,0 +1,38 @@
+using System.Reflection;
+using System;
+using System.Windows.Forms;
+using IXVATO;
+using IXVATODemoProject.Properties;
+
+namespace IXVATODemoProject
+{
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            // The dialog starts with the last saved connection string, which is empty on first
+            // run.
+            var sqlConnectionForm = new SQLConnectionForm(Settings.Default.Connection);
+            sqlConnectionForm.ShowDialog();
+            var dialogResult = sqlConnectionForm.DialogResult == DialogResult.OK;
+            // Cancelling exits before anything is saved or initialized.
+            if (!dialogResult) return;
+            Settings.Default.Connection = sqlConnectionForm.ConnectionString;
+            Settings.Default.Save();
+            // The library and the demo assembly are both started with the same saved connection
+            // string.
+            Initialization.Start(Assembly.Load("IXVATO"), Settings.Default.Connection);
+            Initialization.Start(Assembly.Load("IXVATODemoProject"), Settings.Default.Connection);
+            Language.SetLanguage(Languages.EN);
+
+            dialogResult = User.UserSuccessfullyLoged;
+            // MainForm only runs after a successful login.
+            if (!dialogResult) return;
+            Application.Run(new MainForm());
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows.Forms;
+
+namespace IXVATO
+{
+    public static class ComboBoxAdapter
+    {
+        /// <summary>
+        /// equalises complete source of empty ComboBox
+        /// </summary>
+        /// <param name="cboEmpty">empty ComboBox</param>
+        /// <param name="cboFull">ComboBox with source</param>
+        public static void EqualiseComboBoxes(ComboBox cboEmpty,ComboBox cboFull)
+        {
+            // DataSource is copied by reference, so both boxes share one source and one currency
+            // position when it is a list bound through the same BindingContext.
+            cboEmpty.DataSource = cboFull.DataSource;
+            cboEmpty.ValueMember = cboFull.ValueMember;
+            cboEmpty.DisplayMember = cboFull.DisplayMember;
+            cboEmpty.DropDownStyle = cboFull.DropDownStyle;
+            cboEmpty.AutoCompleteMode = cboFull.AutoCompleteMode;
+            cboEmpty.AutoCompleteSource = cboFull.AutoCompleteSource;
+            cboEmpty.AutoCompleteCustomSource = cboFull.AutoCompleteCustomSource;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace IXVATO
+{
+    public class Parameters
+    {
+    }
+}

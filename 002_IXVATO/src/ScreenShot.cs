@@ -1,0 +1,120 @@
+namespace IXVATO
+{
+    using System;
+    using System.Drawing;
+    using System.Drawing.Imaging;
+    using System.IO;
+    using System.Windows.Forms;
+
+    public static class ScreenShot
+    {
+
+        /// <summary>
+        /// Saves the whole virtual screen (all monitors) as a JPEG named by the current second and
+        /// returns the intended path even when capture fails.
+        /// </summary>
+        public static string Capture(string folderPath)
+        {
+            string path = string.Empty;
+
+            DateTime date = new DateTime();
+            date = DateTime.Now;
+            // The folder is created on demand; this part lies outside the try, so a bad path
+            // throws to the caller.
+            if (!Directory.Exists(folderPath)) Directory.CreateDirectory(folderPath);
+
+            // Second resolution, e.g. ErrorScreenShot_2024_01_05_09_30_15.jpeg; two captures in
+            // the same second overwrite one file.
+            var fileName = "ErrorScreenShot_" +date.ToString("yyyy_MM_dd_HH_mm_ss")+ ".jpeg";
+            path = folderPath + "\\"+fileName;
+
+            try
+            {
+                //Creating a new Bitmap object
+                Bitmap captureBitmap = new Bitmap(System.Windows.Forms.SystemInformation.VirtualScreen.Width, System.Windows.Forms.SystemInformation.VirtualScreen.Height);
+
+                Graphics captureGraphics = Graphics.FromImage(captureBitmap);
+                // Copying from 0,0 covers the primary monitor's origin; monitors placed left of or
+                // above it have negative coordinates and are not captured where they sit.
+                captureGraphics.CopyFromScreen(0, 0, 0, 0, captureBitmap.Size);
+                captureGraphics.Dispose();
+
+                Stream s = new MemoryStream();
+                captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Jpeg);
+                captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
+                s.Position = 0;
+
+            }
+            catch { }
+
+
+
+            return path;
+        }
+
+        /// <summary>
+        /// Same as Capture, but the caller picks the name and extension; any extension not listed
+        /// is saved as JPEG under that extension.
+        /// </summary>
+        public static string CaptureScreen(string folderPath,string fileName,string extension=".jpeg")
+        {
+            string path = string.Empty;
+
+            DateTime date = new DateTime();
+            date = DateTime.Now;
+            if (!Directory.Exists(folderPath)) Directory.CreateDirectory(folderPath);
+
+            var fileName2 = fileName + extension;
+            path = folderPath + "\\" + fileName2;
+            try
+            {
+                //Creating a new Bitmap object
+                Bitmap captureBitmap = new Bitmap(System.Windows.Forms.SystemInformation.VirtualScreen.Width, System.Windows.Forms.SystemInformation.VirtualScreen.Height);
+
+                Graphics captureGraphics = Graphics.FromImage(captureBitmap);
+                captureGraphics.CopyFromScreen(0, 0, 0, 0, captureBitmap.Size);
+                captureGraphics.Dispose();
+
+                Stream s = new MemoryStream();
+                switch (extension)
+                {
+                    case ".bmp":
+                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Bmp);
+                        captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Bmp);
+                        break;
+                    case ".jpg":
+                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        break;
+                    case ".gif":
+                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Gif);
+                        captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Gif);
+                        break;
+                    // Only ".tiff" is matched; ".tif" falls to the JPEG default.
+                    case ".tiff":
+                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Tiff);
+                        captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Tiff);
+                        break;
+                    case ".png":
+                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Png);
+                        captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+                        break;
+                    default:
+                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        break;
+                }
+
+
+                s.Position = 0;
+
+            }
+            catch { }
+
+            return path;
+        }
+
+    }
+
+
+}

@@ -1,0 +1,90 @@
+namespace IXVATO
+{
+    /// <summary>
+    /// Process-wide state for the logged-in user. Name, GroupID and Email are only filled in by
+    /// setting ID.
+    /// </summary>
+    public static class User
+    {
+        private static int _ID;
+        private static string _Name;
+        private static int _GroupID;
+        private static bool _IsSuperAdmin;
+        private static string _Email;
+
+        public static string Email { get { return _Email; } }
+        public static int GroupID { get { return _GroupID; } }
+        public static string Name { get { return _Name; } }
+
+        /// <summary>
+        /// Get or sets the ID of the user.
+        /// </summary>
+        public static int ID
+        {
+            get
+            {
+                return _ID;
+            }
+            set
+            {
+                // The settings take the new ID even if no database row matches it.
+                Properties.Settings.Default.CurrentUserID = value;
+                Properties.Settings.Default.LastUserID = value;
+
+                Database_Connection.Users dbUsers = new Database_Connection.Users();
+                dbUsers.Parameters.Clear();
+                dbUsers.SetParameter("ID", value);
+                System.Data.SqlClient.SqlDataReader reader = dbUsers.DataReader;
+
+                // With no matching row, Name, GroupID and Email keep their previous values. With
+                // several rows, the last one wins.
+                while (reader.Read())
+                {
+                    _Name = reader["Name"].ToString();
+                    // The cast requires a non-null int column, and DBNull throws
+                    // InvalidCastException.
+                    _GroupID = (int)reader["GroupID"];
+                    _Email = reader["Email"].ToString();
+
+                    // The settings are only persisted when at least one row was read.
+                    Properties.Settings.Default.Save();
+                }
+
+                // This is assigned last, so if the lookup throws, ID keeps its old value while the
+                // settings already hold the new one.
+                _ID = value;
+            }
+        }
+
+        /// <summary>
+        /// Get the value of isAdmin in PermissionGroups.
+        /// </summary>
+        public static bool IsAdmin
+        {
+            // Every read queries the database again, and _IsSuperAdmin only holds the last result.
+            get
+            {
+                Database_Connection.PermissionGroups permissionGroups = new Database_Connection.PermissionGroups();
+                _IsSuperAdmin = permissionGroups.IsAdmin(_GroupID);
+
+                return _IsSuperAdmin;
+            }
+        }
+
+        /// <summary>
+        /// Display the login form. True = ok, false = cancel.
+        /// </summary>
+        public static bool UserSuccessfullyLoged
+        {
+            get
+            {
+                // Every read opens a new modal login dialog.
+                Login login = new Login();
+                login.ShowDialog();
+                if (login.DialogResult == System.Windows.Forms.DialogResult.OK)
+                    return true;
+                return false;
+            }
+        }
+    }
+}
