@@ -29,7 +29,7 @@ namespace IXVATO
             base.SetDefaultParameters();
             // Adds a Deleted = false filter on top of the base defaults. Callers that clear
             // Parameters have to set it again themselves.
-            AddParameter("Deleted", false, "", Operator.Conditional.AND, Operator.Rational.equal, ParameterValueType.Other);
+            AddParameter("Deleted", false, "", Operator.Conditional.AND, Operator.Rational.equal, -1);
             
         }
         

@@ -599,7 +599,7 @@ namespace IXVATO
 
 			tb.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
 			tb.AutoCompleteSource = AutoCompleteSource.CustomSource;
-			tb.AutoCompleteCustomSource = AutoComplete.GetAutocompleteStringCollection(this, columnName, null);
+			tb.AutoCompleteCustomSource = AutoComplete.GetAutocompleteStringCollection(this, columnName, (string[])null);
 
 			return tb;
 		}

@@ -27,7 +27,7 @@ namespace IXVATO
             owningTable = inputTable;
 
             // Runs before binding so every column of the owning table has a settings row to show.
-            owningTable.Columns.CheckExistanceInSettingsTable(inputTable);
+            ColumnSettings.CheckExistanceInSettingsTable(inputTable);
 
             // The three parameters narrow the grid to this form, table and user. They must be set
             // before binding.

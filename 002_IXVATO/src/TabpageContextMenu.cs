@@ -1,4 +1,3 @@
-using IXVATO.Database_Connection;
 using System;
 using System.Drawing;
 using System.Text;

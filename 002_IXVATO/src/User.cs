@@ -31,7 +31,7 @@ namespace IXVATO
                 Properties.Settings.Default.CurrentUserID = value;
                 Properties.Settings.Default.LastUserID = value;
 
-                Database_Connection.Users dbUsers = new Database_Connection.Users();
+                Users dbUsers = new Users();
                 dbUsers.Parameters.Clear();
                 dbUsers.SetParameter("ID", value);
                 System.Data.SqlClient.SqlDataReader reader = dbUsers.DataReader;
@@ -64,7 +64,7 @@ namespace IXVATO
             // Every read queries the database again, and _IsSuperAdmin only holds the last result.
             get
             {
-                Database_Connection.PermissionGroups permissionGroups = new Database_Connection.PermissionGroups();
+                PermissionGroups permissionGroups = new PermissionGroups();
                 _IsSuperAdmin = permissionGroups.IsAdmin(_GroupID);
 
                 return _IsSuperAdmin;

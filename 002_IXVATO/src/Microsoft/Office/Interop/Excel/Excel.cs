@@ -48,7 +48,7 @@ namespace Microsoft.Office.Interop.Excel {
     public interface Range : IEnumerable {
         
         [IndexerName("_Default")]
-        object this[
+        dynamic this[
                     [Optional()]
                     [In()]
                     [MarshalAs(UnmanagedType.Struct)]
