@@ -464,7 +464,7 @@ namespace IXVATO
                 //First try getting the icon by index
                 if (page.ImageIndex > -1 && page.ImageIndex < tc.ImageList.Images.Count) img = tc.ImageList.Images[page.ImageIndex];
                 //Then try by name
-                if (page.ImageKey.Length > 0 && tc.ImageList.Images.ContainsKey(page.ImageKey)) img = tc.ImageList.Images[page.ImageKey];
+                if (!string.IsNullOrEmpty(page.ImageKey) && tc.ImageList.Images.ContainsKey(page.ImageKey)) img = tc.ImageList.Images[page.ImageKey];
             }
             //Margin of the close image
             Rectangle b = e.Bounds;
