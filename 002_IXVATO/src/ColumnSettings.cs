@@ -164,12 +164,15 @@ namespace IXVATO
 
         #region Speichern
         /// <summary>
-        /// Refreshes SettingsIDs from the database, makes sure every column has a settings row,
+        /// Makes sure every column has a settings row, refreshes SettingsIDs from the database,
         /// copies the grid's current width and order into the Table, then writes them to the
         /// server.
         /// </summary>
         public static void SaveSettings(Table tbl)
         {
+            // Every column gets its settings row first, so that the load fills each SettingsID
+            // that ServerSave writes to.
+            CheckExistanceInSettingsTable(tbl);
             LoadSettingsFromSettingsTable(tbl);
             // This local instance hides the shared field; the parameters added to it are not used
             // by the calls below, which work on the shared one.
@@ -181,9 +184,6 @@ namespace IXVATO
             TblSettings.AddParameter("TableName", tbl.TableName);
             TblSettings.AddParameter("UserID", User.ID);
 
-            // Must run before ServerSave so that new columns have a row to update; their
-            // SettingsID, though, is only filled by the load at the start.
-            CheckExistanceInSettingsTable(tbl);
             LocalSave(tbl);
             ServerSave(tbl);
             MessageBox.Show("Einstellungen wurden gespeichert.", "Einstellungen", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -1,0 +1,378 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using IXVATODemoProject;
+using Xunit;
+
+namespace IXVATO.Tests
+{
+    /// <summary>
+    /// One case a job, through the library and the demo program on the SQL Server stand-in.
+    /// </summary>
+    [Collection("Database")]
+    public class DatabaseTests
+    {
+        readonly DatabaseFixture _Database;
+
+        public DatabaseTests(DatabaseFixture database)
+        {
+            _Database = database;
+        }
+
+        class ScoresBefore : Table
+        {
+            public ScoresBefore(string connection)
+            {
+                TableName = "dbo.Scores";
+                Connection = new SqlConnection(connection);
+            }
+
+            public override void AddColumnsToTable()
+            {
+                Columns.AddDefaultColumns(this);
+                Columns.AddTextBox(this, "Name", "Name", 50, 100);
+            }
+        }
+
+        class ScoresAfter : ScoresBefore
+        {
+            public ScoresAfter(string connection) : base(connection) { }
+
+            public override void AddColumnsToTable()
+            {
+                base.AddColumnsToTable();
+                Columns.AddIntBox(this, "Points", "Points", 100);
+            }
+        }
+
+        /// <summary>
+        /// Types into a cell of the grid as a user does: edit, text, end of edit.
+        /// </summary>
+        static void Type(DataGridView grid, DataGridViewRow row, string column, string text)
+        {
+            grid.CurrentCell = row.Cells[column];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
+        static List<string> Texts(DataGridView grid, string column)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToString(r.Cells[column].Value)).ToList();
+        }
+
+        /// <summary>
+        /// Inserts a Table1 row the way the library's parameters do and gives its ID.
+        /// </summary>
+        static int NewTable1Row(string text, double number)
+        {
+            Table1 table = new Table1();
+            table.Parameters.Clear();
+            table.SetParameter("Deleted", false);
+            if (text != null)
+                table.SetParameter("TextColumn", text);
+            table.SetParameter("FloatColumns", number);
+            return table.NewRow();
+        }
+
+        [Fact]
+        public void StartMakesTablesWithDefaultRowsAndSynchronisationAddsAMissingColumn()
+        {
+            Assert.Equal("Backup_Passw:123", new Users().UserName(1));
+            Assert.True(new PermissionGroups().IsAdmin(1));
+
+            ScoresBefore before = new ScoresBefore(_Database.ConnectionString);
+            Synchronisation.CheckTableStructure(before);
+            ScoresAfter after = new ScoresAfter(_Database.ConnectionString);
+            Assert.False(Synchronisation.ColumnExists(after.Columns["Points"]));
+
+            Synchronisation.CheckTableStructure(after);
+
+            Assert.True(Synchronisation.ColumnExists(after.Columns["Points"]));
+            Assert.True(Synchronisation.TableExists(after));
+        }
+
+        [Fact]
+        public void LoginTakesTheRightPasswordAndGivesUpAfterThreeWrongOnes()
+        {
+            bool loggedIn = false;
+            Ui.During(() => loggedIn = User.UserSuccessfullyLoged,
+                Ui.Fill("Login", "btnLogin", "txtUserName", "Backup_Passw:123", "txtPassword", "123"));
+            Assert.True(loggedIn);
+            Assert.Equal(1, User.ID);
+            Assert.Equal("Backup_Passw:123", User.Name);
+            Assert.True(User.IsAdmin);
+
+            Ui.During(() => loggedIn = User.UserSuccessfullyLoged,
+                Ui.Fill("Login", "btnLogin", "txtPassword", "wrong"), Ui.Answer("Login - Warning", DialogResult.OK),
+                Ui.Fill("Login", "btnLogin", "txtPassword", "wrong"), Ui.Answer("Login - Warning", DialogResult.OK),
+                Ui.Fill("Login", "btnLogin", "txtPassword", "wrong"), Ui.Answer("Login - Warning", DialogResult.OK));
+            Assert.False(loggedIn);
+        }
+
+        [Fact]
+        public void ACellEditIsSavedWithItsChangeProtocolRow()
+        {
+            Table2Form form = new Table2Form();
+            form.Show();
+            Table2 table = Ui.Field<Table2>(form, "tblTable2");
+            table.NewClick(null, null);
+            DataGridViewRow row = table.DataGridView.Rows[table.DataGridView.Rows.Count - 1];
+            int id = (int)row.Cells["ID"].Value;
+
+            Type(table.DataGridView, row, "PlayerName", "Carla");
+
+            Assert.Equal("Carla", new Table2().Value("PlayerName", id));
+            ChangeProtocol protocol = new ChangeProtocol();
+            protocol.AddParameter("TableName", "dbo.Table2");
+            protocol.AddParameter("TableID", id);
+            DataRow entry = Assert.Single(protocol.DataTable.Rows.Cast<DataRow>());
+            Assert.Equal("PlayerName", entry["ColumnName"]);
+            Assert.Equal("Carla", entry["Value"]);
+            form.Close();
+        }
+
+        [Fact]
+        public void NewCopyAndSoftDeleteOfARow()
+        {
+            Table2Form form = new Table2Form();
+            form.Show();
+            Table2 table = Ui.Field<Table2>(form, "tblTable2");
+            int before = table.Count;
+
+            table.NewClick(null, null);
+            DataGridView grid = table.DataGridView;
+            Type(grid, grid.Rows[grid.Rows.Count - 1], "PlayerName", "Dora");
+            table.CopyClick(null, null);
+
+            Assert.Equal(before + 2, table.Count);
+            DataGridViewRow copy = grid.Rows[grid.Rows.Count - 1];
+            Assert.Equal("Dora", copy.Cells["PlayerName"].Value);
+            int copyId = (int)copy.Cells["ID"].Value;
+            Assert.Equal(copyId, table.CurrentID);
+
+            Ui.During(() => table.DeleteClick(null, null), Ui.Answer("Löschbestätigung", DialogResult.Yes));
+
+            Assert.Equal(before + 1, table.Count);
+            Assert.DoesNotContain(grid.Rows.Cast<DataGridViewRow>(), r => Equals(r.Cells["ID"].Value, copyId));
+            Table2 all = new Table2();
+            all.Parameters.Clear();
+            all.SetParameter("ID", copyId);
+            Assert.Equal("True", all.Columns["Deleted"].Value);
+            form.Close();
+        }
+
+        [Fact]
+        public void FilterJoinsGroupsWithLikeAndNull()
+        {
+            int first = NewTable1Row("Alpha", 1);
+            NewTable1Row("Beta", 2);
+            NewTable1Row("alphabet", 3);
+            NewTable1Row(null, 4);
+            NewTable1Row("ALPHA", 9);
+            Table1 table = new Table1();
+            table.AddParameter("ID", first, "", Operator.Conditional.AND, Operator.Rational.biggerequal);
+            table.AddParameter("TextColumn", "%alpha%", "", Operator.Conditional.AND, Operator.Rational.like, 50);
+            table.AddParameter("TextColumn", DBNull.Value, "", Operator.Conditional.OR, Operator.Rational.NULL, 50);
+            table.AddParameter("FloatColumns", 5, "", Operator.Conditional.AND, Operator.Rational.smaller);
+
+            List<string> texts = table.DataTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["TextColumn"])).ToList();
+
+            Assert.Equal(new[] { "Alpha", "alphabet", "" }, texts);
+        }
+
+        [Fact]
+        public void SortOrdersTheGridByAColumnBothWays()
+        {
+            foreach (string name in new[] { "mike", "Bert", "Zoe" })
+            {
+                Table2 insert = new Table2();
+                insert.SetParameter("PlayerName", name);
+                insert.NewRow();
+            }
+            Table2Form form = new Table2Form();
+            form.Show();
+            Table2 table = Ui.Field<Table2>(form, "tblTable2");
+
+            table.OrderByColumn("PlayerName");
+            List<string> ascending = Texts(table.DataGridView, "PlayerName");
+            table.OrderByColumn("PlayerName DESC");
+            List<string> descending = Texts(table.DataGridView, "PlayerName");
+
+            Assert.Equal(ascending.OrderBy(n => n, StringComparer.OrdinalIgnoreCase), ascending);
+            Assert.True(ascending.IndexOf("Bert") < ascending.IndexOf("mike") && ascending.IndexOf("mike") < ascending.IndexOf("Zoe"));
+            Assert.Equal(Enumerable.Reverse(ascending), descending);
+            form.Close();
+        }
+
+        [Fact]
+        public void AggregatesOfAColumnFollowTheFilter()
+        {
+            int first = NewTable1Row("sum", 1.5);
+            NewTable1Row("sum", 2.5);
+            NewTable1Row("sum", 5);
+            Table1 table = new Table1();
+            table.AddParameter("ID", first, "", Operator.Conditional.AND, Operator.Rational.biggerequal);
+            table.AddParameter("TextColumn", "sum");
+            Column column = table.Columns["FloatColumns"];
+
+            Assert.Equal(9f, column.Sum);
+            Assert.Equal(5f, column.Max);
+            Assert.Equal(3f, column.Avg);
+            Assert.Equal(1.5f, column.Min);
+        }
+
+        [Fact]
+        public void SavedColumnSettingsAreReadBack()
+        {
+            Table2Form form = new Table2Form();
+            form.Show();
+            Table2 table = Ui.Field<Table2>(form, "tblTable2");
+            table.DataGridView.Columns["PlayerName"].Width = 237;
+
+            Ui.During(() => ColumnSettings.SaveSettings(table), Ui.Answer("Einstellungen", DialogResult.OK));
+            form.Close();
+
+            Table2Form again = new Table2Form();
+            again.Show();
+            Assert.Equal(237, Ui.Field<Table2>(again, "tblTable2").DataGridView.Columns["PlayerName"].Width);
+            again.Close();
+        }
+
+        static void AddMenuPermission(string nodeName, Permission.PermissionValue level)
+        {
+            MenuPermissions permissions = new MenuPermissions();
+            permissions.Parameters.Clear();
+            permissions.SetParameter("Deleted", false);
+            permissions.SetParameter("MenuName", "tvMenu");
+            permissions.SetParameter("NodeName", nodeName);
+            permissions.SetParameter("PermissionGroupID", User.GroupID);
+            permissions.SetParameter("Permission", (int)level);
+            permissions.NewRow();
+        }
+
+        [Fact]
+        public void MenuPermissionsHideAndGreyNodesAndADisabledNodeOpensNothing()
+        {
+            User.ID = 1;
+            AddMenuPermission("Table2", Permission.PermissionValue.HiddenDisabled);
+            AddMenuPermission("Users", Permission.PermissionValue.VisibleDisabled);
+
+            MainForm main = new MainForm();
+            main.Show();
+            TreeView tree = Ui.Field<TreeView>(main, "tvMenu");
+            TabControl tabs = Ui.Field<TabControl>(main, "tcMenu");
+
+            Assert.Null(tree.Nodes["Table2"]);
+            TreeNode users = tree.Nodes["Settings"].Nodes["Users"];
+            Assert.Equal(Color.LightGray, users.ForeColor);
+            Assert.NotEqual(Color.LightGray, tree.Nodes["Table1"].ForeColor);
+
+            Permission.OpenForm(tabs, users, new UsersForm());
+            Assert.Equal(0, tabs.TabPages.Count);
+            Permission.OpenForm(tabs, tree.Nodes["Table1"], new Table1Form());
+            Assert.Equal("Table1", Assert.Single(tabs.TabPages.Cast<TabPage>()).Name);
+            main.Close();
+        }
+
+        [Fact]
+        public void MenuStripPermissionsHideAndDisableItems()
+        {
+            User.ID = 1;
+            Form form = new Form { Name = "Orders" };
+            MenuStrip strip = new MenuStrip { Name = "msMain" };
+            ToolStripMenuItem file = new ToolStripMenuItem("File") { Name = "miFile" };
+            ToolStripMenuItem export = new ToolStripMenuItem("Export") { Name = "miExport" };
+            ToolStripMenuItem delete = new ToolStripMenuItem("Delete") { Name = "miDelete" };
+            file.DropDownItems.AddRange(new ToolStripItem[] { export, delete });
+            strip.Items.Add(file);
+            form.Controls.Add(strip);
+            foreach (var permission in new[] { Tuple.Create("miExport", 2), Tuple.Create("miDelete", 1) })
+            {
+                MenuStripPermissions permissions = new MenuStripPermissions();
+                permissions.Parameters.Clear();
+                permissions.SetParameter("Deleted", false);
+                permissions.SetParameter("FormName", "Orders");
+                permissions.SetParameter("MenuStripName", "msMain");
+                permissions.SetParameter("ItemName", permission.Item1);
+                permissions.SetParameter("PermissionGroupID", User.GroupID);
+                permissions.SetParameter("Permission", permission.Item2);
+                permissions.NewRow();
+            }
+
+            Permission.LoadMenuSrtipPermissions(form, strip);
+
+            Assert.False(export.Available);
+            Assert.True(export.Enabled);
+            Assert.True(delete.Available);
+            Assert.False(delete.Enabled);
+            Assert.True(file.Available && file.Enabled);
+        }
+
+        [Fact]
+        public void ErrorLogWritesAnErrorProtocolRow()
+        {
+            ErrorLog.Log(new InvalidOperationException("disk full"), new StackFrame(), false, "ErrorLogTest");
+
+            ErrorProtocol protocol = new ErrorProtocol();
+            protocol.AddParameter("ModulName", "ErrorLogTest");
+            DataRow row = Assert.Single(protocol.DataTable.Rows.Cast<DataRow>());
+            Assert.Equal("disk full", row["ErrorDescription"]);
+            Assert.Equal(Application.ProductVersion, row["Version"]);
+        }
+
+        [Fact]
+        public void DemoFormsShowTheirTables()
+        {
+            UsersForm users = new UsersForm();
+            users.Show();
+            Assert.Contains("Backup_Passw:123", Texts(Ui.Field<Users>(users, "tblUsers").DataGridView, "Name"));
+            PermissionsForm permissions = new PermissionsForm();
+            permissions.Show();
+            Assert.Contains("Administrator", Texts(Ui.Field<PermissionGroups>(permissions, "tblPermissionGroups").DataGridView, "Name"));
+
+            Table2 insert = new Table2();
+            insert.SetParameter("PlayerName", "Player Seven");
+            int player = insert.NewRow();
+            Table1Form table1 = new Table1Form();
+            table1.Show();
+            DataGridView grid = Ui.Field<Table1>(table1, "tblTable1").DataGridView;
+            DataTable players = (DataTable)((DataGridViewComboBoxColumn)grid.Columns["PlayerID"]).DataSource;
+            Assert.Contains(players.Rows.Cast<DataRow>(), r => (int)r["ValueMember"] == player && (string)r["DisplayMember"] == "Player Seven");
+            Assert.Equal("Click", ((DataGridViewButtonColumn)grid.Columns["Button"]).Text);
+            Assert.Contains("Blue", ((string[])((DataGridViewComboBoxColumn)grid.Columns["CustomComboBox"]).DataSource));
+            users.Close();
+            permissions.Close();
+            table1.Close();
+        }
+
+        [Fact]
+        public void ExportFromAGridWritesTheVisibleColumnsInDisplayOrder()
+        {
+            NewTable1Row("exported", 2.5);
+            Table1Form form = new Table1Form();
+            form.Show();
+            Table1 table = Ui.Field<Table1>(form, "tblTable1");
+            string folder = Path.Combine(Path.GetTempPath(), "ixvato-export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+
+            // Mono has no COM: the release after SaveAs fails, once the file is written.
+            Exception error = Record.Exception(() => ExcelAdapter.ExportTableFromDataGridView(table, folder, "Table1", true, true, true));
+
+            Assert.True(error == null || error.Message.Contains("could not be saved"));
+            var cells = ExcelTests.ReadCells(Path.Combine(folder, "Table1.xlsx"));
+            List<string> headers = table.DataGridView.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText).ToList();
+            List<string> written = cells.Where(c => c.Key.EndsWith("1") && c.Key.Length == 2).OrderBy(c => c.Key).Select(c => ExcelTests.Text(c.Value)).ToList();
+            Assert.Equal(headers, written);
+            int lastRow = table.DataGridView.Rows.Count + 1;
+            Assert.Contains(cells, c => c.Key.EndsWith(lastRow.ToString()) && ExcelTests.Text(c.Value) == "exported");
+            form.Close();
+        }
+    }
+}
