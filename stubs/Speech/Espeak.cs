@@ -14,17 +14,25 @@ namespace SpeechStandIn
         /// </summary>
         public static byte[] Speak(string text, int amplitude, int wordsPerMinute, int pitch, string voice)
         {
-            string arguments = string.Format(CultureInfo.InvariantCulture, "--stdout --stdin -a {0} -s {1} -p {2}", amplitude, wordsPerMinute, pitch);
+            // Written to a file, not to stdout, so that the WAV header holds the real lengths.
+            string path = Path.GetTempFileName();
+            string arguments = string.Format(CultureInfo.InvariantCulture, "--stdin -w \"{0}\" -a {1} -s {2} -p {3}", path, amplitude, wordsPerMinute, pitch);
             if (!string.IsNullOrEmpty(voice))
                 arguments += " -v \"" + voice.Replace("\"", string.Empty) + "\"";
-            using (Process espeak = Start(arguments, true))
+            try
             {
-                espeak.StandardInput.Write(text);
-                espeak.StandardInput.Close();
-                MemoryStream wav = new MemoryStream();
-                espeak.StandardOutput.BaseStream.CopyTo(wav);
-                espeak.WaitForExit();
-                return wav.ToArray();
+                using (Process espeak = Start(arguments, true))
+                {
+                    espeak.StandardInput.Write(text);
+                    espeak.StandardInput.Close();
+                    espeak.StandardOutput.ReadToEnd();
+                    espeak.WaitForExit();
+                }
+                return File.ReadAllBytes(path);
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
 

@@ -94,11 +94,11 @@ namespace Windows.Media.SpeechSynthesis
         }
 
         /// <summary>
-        /// espeak-ng's English voice.
+        /// espeak-ng's American English voice, else its first English one.
         /// </summary>
         public static VoiceInformation DefaultVoice
         {
-            get { return AllVoices.FirstOrDefault(v => v.Language == "en") ?? AllVoices.First(); }
+            get { return AllVoices.OrderByDescending(v => v.Language == "en-us").ThenByDescending(v => v.Language.StartsWith("en")).First(); }
         }
 
         public Task<SpeechSynthesisStream> SynthesizeTextToStreamAsync(string text)
