@@ -275,7 +275,7 @@ namespace IXVATO.Tests
             Assert.NotEqual(Color.LightGray, tree.Nodes["Table1"].ForeColor);
 
             Permission.OpenForm(tabs, users, new UsersForm());
-            Assert.Equal(0, tabs.TabPages.Count);
+            Assert.Empty(tabs.TabPages);
             Permission.OpenForm(tabs, tree.Nodes["Table1"], new Table1Form());
             Assert.Equal("Table1", Assert.Single(tabs.TabPages.Cast<TabPage>()).Name);
             main.Close();

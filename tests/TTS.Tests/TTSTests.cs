@@ -14,7 +14,7 @@ namespace TTS.Tests
     /// <summary>
     /// The extension's functions as the game engine's runtime calls them.
     /// </summary>
-    public unsafe class TTSTests
+    public class TTSTests
     {
         delegate void EventPerformAsync(int map, int eventType);
         delegate int DsMapCreate(int n);
@@ -26,7 +26,7 @@ namespace TTS.Tests
         static readonly AutoResetEvent Performed = new AutoResetEvent(false);
         static readonly List<Delegate> Registered = new List<Delegate>();
 
-        static TTSTests()
+        static unsafe TTSTests()
         {
             EventPerformAsync perform = (map, eventType) => { Events.Add(eventType); Performed.Set(); };
             DsMapCreate create = n => { lock (Maps) { Maps.Add(new Dictionary<string, object>()); return Maps.Count - 1; } };
@@ -40,7 +40,7 @@ namespace TTS.Tests
         /// Mono gives back the delegate behind a pointer that it made, so it is made of the
         /// extension's own delegate type.
         /// </summary>
-        static char* Pointer(Delegate function, string extensionDelegate)
+        static unsafe char* Pointer(Delegate function, string extensionDelegate)
         {
             Type type = typeof(global::TTS.TTS).GetNestedType(extensionDelegate, BindingFlags.NonPublic);
             Delegate typed = Delegate.CreateDelegate(type, function.Target, function.Method);
@@ -72,10 +72,10 @@ namespace TTS.Tests
         }
 
         [Fact]
-        public void SpeakUWPGivesTheWavOfTheText()
+        public async System.Threading.Tasks.Task SpeakUWPGivesTheWavOfTheText()
         {
-            double shortText = WavSeconds(global::TTS.TTS.speakUWP("Hello.", "").Result);
-            double longText = WavSeconds(global::TTS.TTS.speakUWP("Hello, this sentence is a good deal longer than the first one.", "").Result);
+            double shortText = WavSeconds(await global::TTS.TTS.speakUWP("Hello.", ""));
+            double longText = WavSeconds(await global::TTS.TTS.speakUWP("Hello, this sentence is a good deal longer than the first one.", ""));
 
             Assert.True(shortText > 0.2);
             Assert.True(longText > 2 * shortText);
