@@ -370,6 +370,9 @@ namespace IXVATO.Tests
             List<string> headers = table.DataGridView.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText).ToList();
             List<string> written = cells.Where(c => c.Key.EndsWith("1") && c.Key.Length == 2).OrderBy(c => c.Key).Select(c => ExcelTests.Text(c.Value)).ToList();
             Assert.Equal(headers, written);
+            string firstHeader = cells.Where(c => c.Key.EndsWith("1") && c.Key.Length == 2).Min(c => c.Key);
+            Assert.True(ExcelTests.IsBold(Path.Combine(folder, "Table1.xlsx"), firstHeader));
+            Assert.False(ExcelTests.IsBold(Path.Combine(folder, "Table1.xlsx"), firstHeader.Substring(0, 1) + "2"));
             int lastRow = table.DataGridView.Rows.Count + 1;
             Assert.Contains(cells, c => c.Key.EndsWith(lastRow.ToString()) && ExcelTests.Text(c.Value) == "exported");
             form.Close();

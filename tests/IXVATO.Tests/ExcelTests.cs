@@ -22,6 +22,22 @@ namespace IXVATO.Tests
             }
         }
 
+        /// <summary>
+        /// Whether the cell's style has a bold font.
+        /// </summary>
+        internal static bool IsBold(string path, string reference)
+        {
+            using (SpreadsheetDocument document = SpreadsheetDocument.Open(path, false))
+            {
+                Cell cell = document.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<Cell>().Single(c => c.CellReference.Value == reference);
+                if (cell.StyleIndex == null)
+                    return false;
+                Stylesheet styles = document.WorkbookPart.WorkbookStylesPart.Stylesheet;
+                CellFormat format = styles.CellFormats.Elements<CellFormat>().ElementAt((int)cell.StyleIndex.Value);
+                return styles.Fonts.Elements<Font>().ElementAt((int)format.FontId.Value).Bold != null;
+            }
+        }
+
         internal static string Text(Cell cell)
         {
             return cell.InlineString != null ? cell.InlineString.InnerText : cell.CellValue.Text;
