@@ -245,6 +245,23 @@ namespace IXVATO.Tests
             again.Close();
         }
 
+        [Fact]
+        public void TableSettingsFormListsEveryColumnOfTheTable()
+        {
+            User.ID = 1;
+            UsersForm users = new UsersForm();
+            users.Show();
+            Users table = Ui.Field<Users>(users, "tblUsers");
+
+            TableSettingsForm settings = new TableSettingsForm("UsersForm", table);
+            settings.Show();
+
+            DataGridView grid = Ui.Field<DataGridView>(settings, "dgvTableSettings");
+            Assert.Equal(table.Columns.Select(c => c.Name).OrderBy(n => n), Texts(grid, "ColumnName").OrderBy(n => n));
+            settings.Close();
+            users.Close();
+        }
+
         static void AddMenuPermission(string nodeName, Permission.PermissionValue level)
         {
             MenuPermissions permissions = new MenuPermissions();
