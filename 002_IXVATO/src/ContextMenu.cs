@@ -278,7 +278,8 @@ namespace IXVATO
                 _Export.Name = "Export";
                 _Export.Text = Language.GetString( LStrings.Export);
                 _Export.Image = Resources.Export;
-                // Not added to the menu by the constructor and has no Click handler.
+                _Export.Enabled = ParentTable.AllowUserReportExport;
+                _Export.Click += new EventHandler(_Export_Click);
                 return _Export;
             }
             set
@@ -563,7 +564,7 @@ namespace IXVATO
             Items.Add(ToLast);
             Items.Add("-");
             Items.Add(Calculated);
-            
+            Items.Add(Export);
             Items.Add(Report);
             Items.Add("-");
             Items.Add(Settings);
@@ -718,6 +719,13 @@ namespace IXVATO
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             Change.OpenChangeProtocol(ParentTable);
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+        }
+        #endregion
+
+        #region _Export_Click
+        private void _Export_Click(object sender, EventArgs e)
+        {
+            ExcelAdapter.Export(ParentTable);
         }
         #endregion
 
