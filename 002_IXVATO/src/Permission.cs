@@ -432,6 +432,7 @@ namespace IXVATO
                         // Docking is cleared before the parent changes and set to Fill afterwards,
                         // so the form fills the new container.
                         frm.Dock = DockStyle.None;
+                        frm.Parent = null;
                         frm.MdiParent = newForm;
                         frm.Dock = DockStyle.Fill;
                         newForm.WindowState = FormWindowState.Maximized;
