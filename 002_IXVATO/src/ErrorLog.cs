@@ -141,7 +141,7 @@ namespace IXVATO
                 // name with spaces removed, because MailAddress rejects spaces. Any other
                 // character that is not valid in an address makes the constructor throw, and
                 // SendLog then returns false.
-                if (Email == null)
+                if (string.IsNullOrEmpty(Email))
                     Email = User.Name.Replace(" ", "") + "@error.com";
 
                 System.Net.Mail.MailAddress from = new System.Net.Mail.MailAddress(Email);

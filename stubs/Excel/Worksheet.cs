@@ -50,7 +50,8 @@ namespace Microsoft.Office.Interop.Excel
 
         public void SaveAs(string Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended, object CreateBackup, object AddToMru, object TextCodepage, object TextVisualLayout, object Local)
         {
-            XlsxWriter.Write(this, Filename);
+            // Excel, a Windows program, reads a backslash as a path separator.
+            XlsxWriter.Write(this, Filename.Replace('\\', System.IO.Path.DirectorySeparatorChar));
         }
     }
 
