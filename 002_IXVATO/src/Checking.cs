@@ -82,10 +82,14 @@ namespace IXVATO
 
         public static void StartAutoCheck()
         {
-            // Both values are read from settings once; later settings changes take effect only
-            // when this is called again.
+            // The settings are read once; later settings changes take effect only when this is
+            // called again. With StartupCheck the first check runs at once, before the Tick
+            // handler is attached.
             timAutoCheck.Enabled = Properties.Settings.Default.Automatic;
             timAutoCheck.Interval = Properties.Settings.Default.Interval;
+            if (Properties.Settings.Default.StartupCheck)
+                Checking.AutoCheck(Checking.timAutoCheck);
+
             timAutoCheck.Tick += timAutoCheck_Tick;
         }
 

@@ -102,7 +102,7 @@ namespace IXVATO
         private void btnReminde_Click(object sender, EventArgs e)
         {
             int intervalId = 0;
-            if (int.TryParse(this.cboUpateInterval.SelectedValue.ToString(), out intervalId))
+            if (int.TryParse(this.cboUpateInterval.SelectedValue?.ToString(), out intervalId))
             {
                 _UpdateTimer.Enabled = true;
                 // WinForms Timer.Interval is in milliseconds, so an IntervalWert of 3600000

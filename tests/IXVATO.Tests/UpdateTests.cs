@@ -48,7 +48,8 @@ namespace IXVATO.Tests
         public void UpdateFormShowsTheNewerVersionAndRemindSetsTheTimer()
         {
             Deploy("99.1.0.0", null);
-            Timer timer = new Timer { Interval = 600000 };
+            // Not in the interval list: the box starts empty.
+            Timer timer = new Timer { Interval = 1500 };
 
             UpdateForm form = new UpdateForm(timer);
             form.Show();
@@ -56,6 +57,8 @@ namespace IXVATO.Tests
             Assert.Equal(Version.Current(), Find<Label>(form, "lblCurrentVersion").Text);
             Assert.Equal("99.1.0.0", Find<Label>(form, "lblAvailableVersion").Text);
             Assert.True(Find<Button>(form, "btnReminde").Enabled);
+            Ui.During(Find<Button>(form, "btnReminde").PerformClick, Ui.Answer("Warnung", DialogResult.OK));
+            Assert.True(form.Visible);
             Find<ComboBox>(form, "cboUpateInterval").SelectedIndex = 4;
             Find<Button>(form, "btnReminde").PerformClick();
             Assert.Equal(7200000, timer.Interval);
@@ -95,6 +98,10 @@ namespace IXVATO.Tests
             Assert.Equal(600000, Properties.Settings.Default.Interval);
             Assert.True(Properties.Settings.Default.StartupCheck);
             Assert.False(Properties.Settings.Default.Automatic);
+
+            // Check on startup: the automatic check opens the update form at once.
+            Deploy("99.3.0.0", null);
+            Ui.During(Checking.StartAutoCheck, Ui.Answer("Update", DialogResult.Cancel));
         }
     }
 }
