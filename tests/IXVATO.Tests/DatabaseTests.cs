@@ -6,6 +6,10 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using IXVATODemoProject;
 using Xunit;
@@ -65,6 +69,39 @@ namespace IXVATO.Tests
         static List<string> Texts(DataGridView grid, string column)
         {
             return grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToString(r.Cells[column].Value)).ToList();
+        }
+
+        /// <summary>
+        /// Takes one mail on the SMTP port that App.config gives the library's SmtpClient and gives
+        /// its text.
+        /// </summary>
+        static Task<string> ReceiveMail()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 2525);
+            listener.Start();
+            return Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (StreamReader reader = new StreamReader(client.GetStream()))
+                using (StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                {
+                    listener.Stop();
+                    StringBuilder mail = new StringBuilder();
+                    writer.WriteLine("220 sink");
+                    for (string line = reader.ReadLine(); line != null && line != "QUIT"; line = reader.ReadLine())
+                    {
+                        if (line == "DATA")
+                        {
+                            writer.WriteLine("354 go on");
+                            for (line = reader.ReadLine(); line != "."; line = reader.ReadLine())
+                                mail.AppendLine(line);
+                        }
+                        writer.WriteLine("250 ok");
+                    }
+                    writer.WriteLine("221 bye");
+                    return mail.ToString();
+                }
+            });
         }
 
         /// <summary>
@@ -299,6 +336,24 @@ namespace IXVATO.Tests
         }
 
         [Fact]
+        public void UndockingATabOpensItsFormInItsOwnWindow()
+        {
+            User.ID = 1;
+            MainForm main = new MainForm();
+            main.Show();
+            TabControl tabs = Ui.Field<TabControl>(main, "tcMenu");
+            Table1Form table1 = new Table1Form();
+            Permission.OpenForm(tabs, Ui.Field<TreeView>(main, "tvMenu").Nodes["Table1"], table1);
+
+            Permission.UndockTab(tabs, tabs.TabPages[0]);
+
+            Assert.Empty(tabs.TabPages);
+            Assert.True(table1.MdiParent.Visible);
+            table1.MdiParent.Close();
+            main.Close();
+        }
+
+        [Fact]
         public void MenuStripPermissionsHideAndDisableItems()
         {
             User.ID = 1;
@@ -333,8 +388,14 @@ namespace IXVATO.Tests
         }
 
         [Fact]
-        public void ErrorLogWritesAnErrorProtocolRow()
+        public async Task ErrorLogWritesAnErrorProtocolRowAndMailsTheAdministrator()
         {
+            Task<string> mail = ReceiveMail();
+            Users users = new Users();
+            users.SetParameter("Name", "Error Tester");
+            User.ID = users.NewRow();
+            ErrorLog.To = "admin@example.com";
+
             ErrorLog.Log(new InvalidOperationException("disk full"), new StackFrame(), false, "ErrorLogTest");
 
             ErrorProtocol protocol = new ErrorProtocol();
@@ -342,6 +403,11 @@ namespace IXVATO.Tests
             DataRow row = Assert.Single(protocol.DataTable.Rows.Cast<DataRow>());
             Assert.Equal("disk full", row["ErrorDescription"]);
             Assert.Equal(Application.ProductVersion, row["Version"]);
+            Assert.Same(mail, await Task.WhenAny(mail, Task.Delay(10000)));
+            string text = await mail;
+            Assert.Contains("ErrorTester@error.com", text);
+            Assert.Contains("Modul: ErrorLogTest", text);
+            Assert.Contains("ErrorScreenShot_", text);
         }
 
         [Fact]
@@ -367,6 +433,17 @@ namespace IXVATO.Tests
             users.Close();
             permissions.Close();
             table1.Close();
+        }
+
+        [Fact]
+        public void TheGridMenusExportAsksForAFolder()
+        {
+            Table1Form form = new Table1Form();
+            form.Show();
+            ToolStripItem export = Ui.Field<Table1>(form, "tblTable1").DataGridView.ContextMenuStrip.Items["Export"];
+
+            Ui.During(export.PerformClick, Ui.Answer("Browse For Folder", DialogResult.Cancel));
+            form.Close();
         }
 
         [Fact]
