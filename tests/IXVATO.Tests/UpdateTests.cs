@@ -99,7 +99,9 @@ namespace IXVATO.Tests
             Assert.True(Properties.Settings.Default.StartupCheck);
             Assert.False(Properties.Settings.Default.Automatic);
 
-            // Check on startup: the automatic check opens the update form at once.
+            // Check on startup: the automatic check opens the update form at once. A required
+            // update's form of another test can't be closed and still counts as open.
+            Data.UpdateFormOpen = false;
             Deploy("99.3.0.0", null);
             Ui.During(Checking.StartAutoCheck, Ui.Answer("Update", DialogResult.Cancel));
         }
