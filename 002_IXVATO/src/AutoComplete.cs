@@ -55,6 +55,7 @@ namespace IXVATO
                 if (!acs.Contains(AutocompleteString))
                     acs.Add(AutocompleteString);
             }
+            dr.Close();
 
 
 
@@ -94,6 +95,7 @@ namespace IXVATO
                 }
                 acs.Add(AutocompleteString);
             }
+            dr.Close();
 
 
             return acs;
@@ -134,6 +136,7 @@ namespace IXVATO
                 }
                 returnCollection.Add(line);
             }
+            dr.Close();
             return returnCollection;
         }
     }

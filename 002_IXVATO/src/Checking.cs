@@ -63,6 +63,7 @@ namespace IXVATO
                 UpdateForm UpdFrm = new UpdateForm(updateTimer);
                 // ShowDialog blocks the UI thread until the form is closed.
                 UpdFrm.ShowDialog();
+                UpdFrm.Dispose();
                 #endregion
             }
         }
@@ -77,6 +78,7 @@ namespace IXVATO
             timCriticalCheck.Interval = interval;
             Checking.CriticalCheck(Checking.timCriticalCheck);
 
+            timCriticalCheck.Tick -= timCriticalCeck_Tick;
             timCriticalCheck.Tick += timCriticalCeck_Tick;
         }
 
@@ -90,6 +92,7 @@ namespace IXVATO
             if (Properties.Settings.Default.StartupCheck)
                 Checking.AutoCheck(Checking.timAutoCheck);
 
+            timAutoCheck.Tick -= timAutoCheck_Tick;
             timAutoCheck.Tick += timAutoCheck_Tick;
         }
 

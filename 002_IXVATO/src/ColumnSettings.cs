@@ -30,9 +30,9 @@ namespace IXVATO
             {
                 position = dgvCol.Index;
                 Column = tbl.Columns[dgvCol.Name];
-                // Stops at the first grid column with no matching Table column, so any grid
-                // columns after it keep their current order and visibility.
-                if (Column == null) break;
+                // A grid column with no matching Table column is skipped; the columns after it
+                // still take their stored order and visibility.
+                if (Column == null) continue;
                 dgvCol.DisplayIndex = Column.DgvIndex;
                 dgvCol.Visible = Column.Visible;
             }
@@ -159,6 +159,7 @@ namespace IXVATO
                     clmn.SettingsID = (int)dr["ID"];
                 }
             }
+            dr.Close();
         }
         #endregion
 

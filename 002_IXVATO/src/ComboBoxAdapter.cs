@@ -11,8 +11,9 @@ namespace IXVATO
         /// <param name="cboFull">ComboBox with source</param>
         public static void EqualiseComboBoxes(ComboBox cboEmpty,ComboBox cboFull)
         {
-            // DataSource is copied by reference, so both boxes share one source and one currency
-            // position when it is a list bound through the same BindingContext.
+            // DataSource is copied by reference; the empty box gets its own BindingContext, so the
+            // two boxes keep their own currency position on the shared source.
+            cboEmpty.BindingContext = new BindingContext();
             cboEmpty.DataSource = cboFull.DataSource;
             cboEmpty.ValueMember = cboFull.ValueMember;
             cboEmpty.DisplayMember = cboFull.DisplayMember;

@@ -529,7 +529,8 @@ namespace IXVATO
         /// <param name="e"></param>
         public void ToFirstRow(object sender, EventArgs e)
         {
-            MoveToRow(0);
+            // An empty grid has no first row, so nothing is moved.
+            if (ParentTable.DataGridView.RowCount > 0) MoveToRow(0);
         }
 
         /// <summary>

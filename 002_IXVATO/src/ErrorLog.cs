@@ -152,8 +152,10 @@ namespace IXVATO
 
                 // ExchangeServerPath is used as the SMTP host name, so it must be set before the
                 // first error is logged.
-                System.Net.Mail.SmtpClient sc = new System.Net.Mail.SmtpClient(ExchangeServerPath);
-                sc.Send(myMessage);
+                using (System.Net.Mail.SmtpClient sc = new System.Net.Mail.SmtpClient(ExchangeServerPath))
+                    sc.Send(myMessage);
+                // Disposing the message also releases the screenshot file of its attachment.
+                myMessage.Dispose();
 
                 return true;
             }

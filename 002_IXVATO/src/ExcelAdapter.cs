@@ -36,8 +36,8 @@ namespace IXVATO
                 }
 
                 // The grid export is always called with a header and with visible columns only.
-                ExportTableFromDataGridView(tbl, FilePath, Path, true, true, UseFormating);
-                MessageBox.Show("Tabele unter dem Namen: " + Path + " exportiert.", "Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (ExportTableFromDataGridView(tbl, FilePath, Path, true, true, UseFormating))
+                    MessageBox.Show("Tabele unter dem Namen: " + Path + " exportiert.", "Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             Cursor.Current = Cursors.Default;
         }
@@ -161,7 +161,8 @@ namespace IXVATO
                                     // strings exactly as text.
                                     sheet.Cells[i + offSet, DgvIndex + 1].NumberFormat = "@";
 
-                                    sheet.Cells[i + offSet, DgvIndex + 1].Interior.Color = BackColor;
+                                    // Excel takes a colour as an OLE colour number.
+                                    sheet.Cells[i + offSet, DgvIndex + 1].Interior.Color = ColorTranslator.ToOle(BackColor);
                                     Excel.Borders bordersCell = sheet.Cells[i + offSet, DgvIndex + 1].Borders;
                                     bordersCell.LineStyle = Excel.XlLineStyle.xlContinuous;
                                     bordersCell.Weight = 2d;
@@ -172,7 +173,10 @@ namespace IXVATO
                                 sheet.Cells[i + offSet, DgvIndex + 1] = sCellValue;
                             }
                         }
-                        catch { }
+                        catch (Exception excep)
+                        {
+                            throw new Exception("ExportToExcel: row " + (i + 1) + " could not be written.\n" + excep.Message);
+                        }
                     }
                     if (UseFormating)
                     {    // Fromating of Header
@@ -184,7 +188,7 @@ namespace IXVATO
 
 
                     string path = FilePath + "\\" + FileName + ".xlsx";
-                    if (path != null && path != "")
+                    if (FilePath != null && FilePath != "")
                     {
                         try
                         {
@@ -284,7 +288,7 @@ namespace IXVATO
 
 
                 string path = FilePath + "\\" + FileName + ".xlsx";
-                if (path != null && path != "")
+                if (FilePath != null && FilePath != "")
                 {
                     try
                     {

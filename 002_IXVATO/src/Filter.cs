@@ -275,9 +275,6 @@ namespace IXVATO
                 txtFilterValue.Visible = false;
                 cboFilterValue.Visible = false;
                 chkFilterValue.Visible = false;
-                // A NULL search needs no value, so the dialog already counts as changed and OK
-                // will not add the condition again.
-                ChangesMade = true;
             }
             else
             {
@@ -439,7 +436,7 @@ namespace IXVATO
                         txtFilterValue.Text = date.ToShortDateString();
                         return true;
                     }
-                    else { txtFilterValue.Text = String.Empty; MessageBox.Show("Wert kann nicht in ein Datum formatiert werden!", "Datum", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); }
+                    else { txtFilterValue.Text = String.Empty; MessageBox.Show("Wert kann nicht in ein Datum formatiert werden!", "Datum", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return false; }
                 }
                 if (UsedTable.Columns[ColumnNameToFilter].Type == typeof(Int32))
                 {
@@ -447,7 +444,7 @@ namespace IXVATO
                     if (cboRationalOperator.SelectedIndex == 4 || cboRationalOperator.SelectedIndex == 5) { cboRationalOperator.SelectedIndex = 0; }
                     Int32 output = 0;
                     if (Int32.TryParse(input, out output)) { txtFilterValue.Text = output.ToString(); return true; }
-                    else { txtFilterValue.Text = "0"; MessageBox.Show("Wert kann nicht in ein Integer formatiert werden!", "Integer", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); }
+                    else { txtFilterValue.Text = "0"; MessageBox.Show("Wert kann nicht in ein Integer formatiert werden!", "Integer", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return false; }
                 }
                 return true;
             }

@@ -55,7 +55,7 @@ namespace IXVATO
             tblPermissionGroups = new PermissionGroups();
             // The tree view draws items without an image under this key, so it has to be present
             // before the tree is filled.
-            _imageList.Images.Add("DefaultIcon", Properties.Resources.menuIcon);
+            if (!_imageList.Images.ContainsKey("DefaultIcon")) _imageList.Images.Add("DefaultIcon", Properties.Resources.menuIcon);
             menuStrip = inputMenu;
             form = inputForm;
             // Appends the menu's text to the caption, so an empty menu text leaves a trailing "-".

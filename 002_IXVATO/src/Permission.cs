@@ -471,7 +471,9 @@ namespace IXVATO
             Rectangle b = e.Bounds;
             // Drawing happens in bitmap coordinates starting at (0,0), not at the tab's position
             // on screen.
-            Rectangle paddedBounds = new Rectangle(Point.Empty, b.Size);
+            // A left or right tab is drawn lying down, so its bitmap takes the bounds turned by 90
+            // degrees.
+            Rectangle paddedBounds = new Rectangle(Point.Empty, rotate ? new Size(b.Height, b.Width) : b.Size);
             Rectangle textArea = paddedBounds;
             // Worked example: a tab 100 wide with a 16-pixel image gives text width 100 - 15 - 16
             // = 69, starting at x = 21.
@@ -503,6 +505,7 @@ namespace IXVATO
                         paddedBounds.Right - closeButtonWidth, -5, closeButtonWidth, closeButtonWidth);
                     rec1.Offset(-2, (paddedBounds.Height - rec1.Height) / 2);
                     g2.DrawImage(ic, rec1); 
+                    ic.Dispose();
 
                     //Draw tab image
                     if (img != null)
@@ -668,9 +671,10 @@ namespace IXVATO
             {
                 TabPage tabPage = parentForm.Parent as TabPage;
                 TabControl tabControl = tabPage.Parent as TabControl;
-                // A new unnamed node is passed, so the permission lookup runs with an empty
-                // NodeName. The tab takes its name from the node, not from the form.
+                // A new node named after the form is passed, so the permission lookup runs with
+                // the form's name and the tab takes that name.
                 TreeNode node = new TreeNode();
+                node.Name = formToOpen.Name;
                 node.Text = formToOpen.Text;
                 OpenForm(tabControl, node, formToOpen);
             }
@@ -679,6 +683,7 @@ namespace IXVATO
         public static void OpenForm(TabControl tabControl, Form formToOpen)
         {
             TreeNode node = new TreeNode();
+            node.Name = formToOpen.Name;
             node.Text = formToOpen.Text;
             OpenForm(tabControl, node, formToOpen);
         }

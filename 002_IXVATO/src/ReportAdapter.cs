@@ -54,7 +54,8 @@ namespace IXVATO
                 // The textbox name uses the grid index i, so skipped hidden columns leave gaps in
                 // the numbering but names stay unique.
                 cell1 = cell1.Replace("myTextBox", "TextBox" + i.ToString());
-                cell1 = cell1.Replace("myValue", dgv.Columns[i].HeaderText);
+                // The header text is escaped, as it goes into the report's XML.
+                cell1 = cell1.Replace("myValue", System.Security.SecurityElement.Escape(dgv.Columns[i].HeaderText));
                 cell1 = cell1.Replace("myColor", "Silver");
 
                 tablixCell1 += cell1;
@@ -176,6 +177,8 @@ namespace IXVATO
 
                 foreach (DataGridViewRow dr in dgv.Rows)
                 {
+                    // The grid's blank row for new entries is no record.
+                    if (dr.IsNewRow) continue;
                     DataRow dr2 = dt.NewRow();
 
                     foreach (DataColumn column in dt.Columns)

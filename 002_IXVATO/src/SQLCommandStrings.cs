@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace IXVATO
 {
@@ -15,8 +16,8 @@ namespace IXVATO
         /// them in the requested order.
         /// </summary>
         public static string NumberSelectBasis = "WITH TempTable AS (SELECT TOP {0} {4} FROM {1}  {2} ORDER BY {5} DESC) SELECT {4} FROM TempTable ORDER BY {3} ";
-        public static string SimpleSelectBasis = "SELECT TOP {0} {4} FROM {1}  {2} {3}";
-        public static string CountBasiss = "WITH TempTable AS (SELECT TOP {0} {4} FROM {1}  {2} ORDER BY {3} DESC) SELECT COUNT ({4}) FROM TempTable";
+        public static string SimpleSelectBasis = "SELECT TOP {0} {4} FROM {1}  {2} ORDER BY {3}";
+        public static string CountBasiss = "WITH TempTable AS (SELECT TOP {0} {4} FROM {1}  {2} ORDER BY {5} DESC) SELECT COUNT ({4}) FROM TempTable";
         public static string GroupSimpleSelect = "SELECT {4} FROM {1}  {2} GROUP BY {3}";
         /// <summary>
         /// Not used by the methods shown here.
@@ -30,16 +31,16 @@ namespace IXVATO
       
 
         /// <summary>
-        /// Only NumberSelectBasis uses argument {5}; the other bases ignore it.
+        /// Only NumberSelectBasis and CountBasiss use argument {5}; the other bases ignore it.
         /// </summary>
         public static string CommandString(Table table, String basis)
         {
             string commandString = string.Empty;
-            if (basis == NumberSelectBasis)
+            if (basis == NumberSelectBasis || basis == CountBasiss)
             {
-                // Removing ASC/DESC also removes those letters inside column names, e.g.
-                // "DESCRIPTION" becomes "RIPTION".
-                commandString = string.Format(basis, table.SelectNumber, table.TableName, TempParameterString(table.Parameters), table.Orderer, table.Selector,table.Orderer.Replace("ASC","").Replace("DESC",""));
+                // Only a whole ASC/DESC word after a column is removed, so a column named
+                // "DESCRIPTION" keeps its name.
+                commandString = string.Format(basis, table.SelectNumber, table.TableName, TempParameterString(table.Parameters), table.Orderer, table.Selector, Regex.Replace(table.Orderer, @"\s+(ASC|DESC)\b", "", RegexOptions.IgnoreCase));
             }
             else
             {
@@ -150,9 +151,9 @@ namespace IXVATO
                     if (parLine == 0) starter = string.Empty;
                     if (index2 == 0) starter += " ( ";
 
-                    // A DBNull value switches the operator to the NULL form and omits the
-                    // placeholder.
-                    temp.AppendFormat(" {0} [{1}] {2} {3} ", starter, parameters[key].Column.Name, parameters[key].Value != DBNull.Value ? Operator.RationalToString(parameters[key].RationalOperator) : Operator.RationalToString(Operator.Rational.NULL), parameters[key].Value != DBNull.Value ? "@" + parameters[key].ParameterName : string.Empty);
+                    // A DBNull value switches the operator to the NULL form; it and the NULL
+                    // operator omit the placeholder, as AddParametersToCmd adds no parameter for them.
+                    temp.AppendFormat(" {0} [{1}] {2} {3} ", starter, parameters[key].Column.Name, parameters[key].Value != DBNull.Value ? Operator.RationalToString(parameters[key].RationalOperator) : Operator.RationalToString(Operator.Rational.NULL), parameters[key].Value != DBNull.Value && parameters[key].RationalOperator != Operator.Rational.NULL ? "@" + parameters[key].ParameterName : string.Empty);
                     parLine++;
                     index2++;
                 }

@@ -34,15 +34,16 @@ namespace IXVATO
                 Bitmap captureBitmap = new Bitmap(System.Windows.Forms.SystemInformation.VirtualScreen.Width, System.Windows.Forms.SystemInformation.VirtualScreen.Height);
 
                 Graphics captureGraphics = Graphics.FromImage(captureBitmap);
-                // Copying from 0,0 covers the primary monitor's origin; monitors placed left of or
-                // above it have negative coordinates and are not captured where they sit.
-                captureGraphics.CopyFromScreen(0, 0, 0, 0, captureBitmap.Size);
+                // Copying from the virtual screen's origin also covers monitors placed left of or
+                // above the primary one, which have negative coordinates.
+                captureGraphics.CopyFromScreen(System.Windows.Forms.SystemInformation.VirtualScreen.Left, System.Windows.Forms.SystemInformation.VirtualScreen.Top, 0, 0, captureBitmap.Size);
                 captureGraphics.Dispose();
 
                 Stream s = new MemoryStream();
                 captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Jpeg);
                 captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
                 s.Position = 0;
+                captureBitmap.Dispose();
 
             }
             catch { }
@@ -72,7 +73,7 @@ namespace IXVATO
                 Bitmap captureBitmap = new Bitmap(System.Windows.Forms.SystemInformation.VirtualScreen.Width, System.Windows.Forms.SystemInformation.VirtualScreen.Height);
 
                 Graphics captureGraphics = Graphics.FromImage(captureBitmap);
-                captureGraphics.CopyFromScreen(0, 0, 0, 0, captureBitmap.Size);
+                captureGraphics.CopyFromScreen(System.Windows.Forms.SystemInformation.VirtualScreen.Left, System.Windows.Forms.SystemInformation.VirtualScreen.Top, 0, 0, captureBitmap.Size);
                 captureGraphics.Dispose();
 
                 Stream s = new MemoryStream();
@@ -107,6 +108,7 @@ namespace IXVATO
 
 
                 s.Position = 0;
+                captureBitmap.Dispose();
 
             }
             catch { }

@@ -217,13 +217,6 @@ namespace IXVATO
                 tableName = tableName.Substring(tableName.IndexOf(".")).Replace(".", "");
 
             string columnName = column.Name;
-            // A non-empty RenamedFrom sends the column to RenameColumn instead of issuing ALTER
-            // TABLE ADD.
-            if (column.RenamedFrom != String.Empty)
-            {
-                RenameColumn(column);
-            }
-            else
             {
                 bool columnIdentifier = column.IsIdentifier;
                 string columnDBType = column.DBType.ToString();
@@ -254,6 +247,11 @@ namespace IXVATO
 
                 sqlCommand.ExecuteNonQuery();
             }
+            // A non-empty RenamedFrom then copies the old column's values into the added column.
+            if (column.RenamedFrom != String.Empty)
+            {
+                RenameColumn(column);
+            }
         }
 
         public static void CheckColumn(Column column)
@@ -276,9 +274,9 @@ namespace IXVATO
             string renamedFromColumnName = column.RenamedFrom;
             if (renamedFromColumnName != String.Empty)
             {
-                // Sets the RenamedFrom column to the value of the Name column in every row. Both
+                // Sets the Name column to the value of the RenamedFrom column in every row. Both
                 // columns must exist, and the names are not bracketed.
-                string sqlString = string.Format("UPDATE {0} SET {1} = {2}", tableName, renamedFromColumnName, columnName);
+                string sqlString = string.Format("UPDATE {0} SET {2} = {1}", tableName, renamedFromColumnName, columnName);
 
                 sqlCommand.CommandText = sqlString;
                 sqlCommand.Connection = tbl.Connection;

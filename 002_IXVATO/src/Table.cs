@@ -649,6 +649,7 @@ namespace IXVATO
 					dt.Rows.Add( value, display );
 				}
 			}
+			dr.Close();
 
 			cb.DataSource = dt;
 			cb.ValueMember = "ValueMember";
@@ -747,6 +748,11 @@ namespace IXVATO
 			{
 				components.Dispose();
 			}
+			if ( disposing )
+			{
+				tblChangeProtocol.Dispose();
+				tblUsers.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 
@@ -763,9 +769,9 @@ namespace IXVATO
 			lblShow.Text = Language.GetString( LStrings.Show ) + ":";
 			btnRefresh.Text = Language.GetString( LStrings.Refresh );
 
-			// Limits the log to the 100 newest rows in the chosen order. The numeric box does not
-			// change this value here.
-			tblChangeProtocol.SelectNumber = 100;
+			// Limits the log to the newest rows in the chosen order, as many as the numeric box
+			// shows.
+			tblChangeProtocol.SelectNumber = ( int )nudSelectNumber.Value;
 
 			// The filter uses the full table name, including the "dbo." prefix when it was
 			// defaulted.
@@ -808,6 +814,7 @@ namespace IXVATO
 
 		private void btnRefresh_Click( object sender, EventArgs e )
 		{
+			tblChangeProtocol.SelectNumber = ( int )nudSelectNumber.Value;
 			tblChangeProtocol.RefreshDataGridView( true );
 		}
 

@@ -86,6 +86,7 @@ namespace IXVATO
 
         private void btnStartUpdate_Click(object sender, EventArgs e)
         {
+            bool required = _UpdateRequiered;
             try
             {
                 // The flag is cleared first so that FormClosing does not cancel the close that
@@ -97,6 +98,8 @@ namespace IXVATO
             {
                 ErrorLog.Log(ex, new System.Diagnostics.StackFrame(), true, this.GetType().Name);
             }
+            // Still open after a failed update: a required update stays required.
+            _UpdateRequiered = required;
         }
 
         private void btnReminde_Click(object sender, EventArgs e)

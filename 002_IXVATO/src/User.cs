@@ -49,6 +49,7 @@ namespace IXVATO
                     // The settings are only persisted when at least one row was read.
                     Properties.Settings.Default.Save();
                 }
+                reader.Close();
 
                 // This is assigned last, so if the lookup throws, ID keeps its old value while the
                 // settings already hold the new one.
@@ -79,11 +80,13 @@ namespace IXVATO
             get
             {
                 // Every read opens a new modal login dialog.
-                Login login = new Login();
-                login.ShowDialog();
-                if (login.DialogResult == System.Windows.Forms.DialogResult.OK)
-                    return true;
-                return false;
+                using (Login login = new Login())
+                {
+                    login.ShowDialog();
+                    if (login.DialogResult == System.Windows.Forms.DialogResult.OK)
+                        return true;
+                    return false;
+                }
             }
         }
     }

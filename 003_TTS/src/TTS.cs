@@ -43,6 +43,7 @@ namespace TTS
                 string resourceName = "TTS." + new AssemblyName(args.Name).Name + ".dll";
                 using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
                 {
+                    if (stream == null) return null;
                     byte[] assemblyData = new byte[stream.Length];
                     stream.Read(assemblyData, 0, assemblyData.Length);
                     return Assembly.Load(assemblyData);
@@ -67,7 +68,7 @@ namespace TTS
 
         static public string speak(string text, [Optional] string voiceName)
         {
-            if (voiceName == "")
+            if (string.IsNullOrEmpty(voiceName))
             {
                 voiceName = DefaultConfig.VoiceName;
             }
@@ -82,6 +83,7 @@ namespace TTS
                 Console.WriteLine("DLL TTS Speak " + text + " Volume: " + DefaultConfig.Volume + " Rate: " + DefaultConfig.Rate + " Voice: " + DefaultConfig.VoiceName);
                 synth.Volume = Convert.ToInt32(Math.Floor(DefaultConfig.Volume * 100.0));
                 synth.Rate   = Convert.ToInt32(Math.Round(MathHelper.Clamp(MathHelper.NormalizeScaled(DefaultConfig.Rate, 0.5, 1.5, -10, +10), -10.0, 10.0)));
+                if (synth.GetInstalledVoices().Any(v => v.VoiceInfo.Name == voiceName)) synth.SelectVoice(voiceName);
                 synth.SetOutputToWaveStream(memStream);
                 synth.Speak(text);
                 memStream.Position = 0;
@@ -100,10 +102,12 @@ namespace TTS
             Console.WriteLine("DLL UWP Block Volume: " + DefaultConfig.Volume + " Rate: " + DefaultConfig.Rate + " Pitch: " + DefaultConfig.Pitch + " Voice: " + voice.DisplayName);
             synthesizer.Voice = voice;
             SpeechSynthesisStream stream = await synthesizer.SynthesizeTextToStreamAsync(text);
+            synthesizer.Dispose();
             byte[] buffer = new byte[stream.Size];
             IBuffer readBuffer = buffer.AsBuffer();
             uint bytesRead = Convert.ToUInt32(stream.Size);
             IBuffer r = await stream.ReadAsync(readBuffer, bytesRead, InputStreamOptions.None);
+            stream.Dispose();
             string dataBuffered = Convert.ToBase64String(r.ToArray());
             return dataBuffered;
         }
@@ -113,8 +117,9 @@ namespace TTS
             var unique_id_value_for_call = Convert.ToBase64String(Guid.NewGuid().ToByteArray());
             RegistryKey rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
             var productName = (string)rk.GetValue("ProductName");
+            rk.Close();
 
-            if (voiceName == "")
+            if (string.IsNullOrEmpty(voiceName))
             {
                 voiceName = DefaultConfig.VoiceName;
             }       
@@ -122,7 +127,7 @@ namespace TTS
             if (productName.StartsWith("Windows 10"))
             {
                 Console.WriteLine("TTS UWP Async");
-                UWPCall(text, voiceName, unique_id_value_for_call);
+                Task.Run(() => UWPCall(text, voiceName, unique_id_value_for_call));
             }
             else
             {
@@ -177,6 +182,7 @@ namespace TTS
             Console.WriteLine("TTS DLL Get Installed Voices");
             RegistryKey rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
             var productName = (string)rk.GetValue("ProductName");
+            rk.Close();
             var voicesString = "";
 
             if(productName.StartsWith("Windows 10"))
@@ -234,6 +240,7 @@ namespace TTS
                 map["enabled"] = voice.Enabled ? "true" : "false";
                 maps.Add(map);
             }
+            synthesizer.Dispose();
 
             var json2 = new {
                 size = maps.Count,

@@ -47,6 +47,7 @@ namespace System.Speech.Synthesis
         int _Volume = 100;
         int _Rate;
         Stream _Output;
+        string _Voice;
 
         /// <summary>
         /// 0 to 100.
@@ -84,9 +85,25 @@ namespace System.Speech.Synthesis
         public void Speak(string textToSpeak)
         {
             int wordsPerMinute = _Rate < 0 ? 175 + _Rate * 95 / 10 : 175 + _Rate * 275 / 10;
-            byte[] wav = Espeak.Speak(textToSpeak, _Volume, wordsPerMinute, 50, null);
+            byte[] wav = Espeak.Speak(textToSpeak, _Volume, wordsPerMinute, 50, _Voice);
             if (_Output != null)
                 _Output.Write(wav, 0, wav.Length);
+        }
+
+        /// <summary>
+        /// Speaks with the installed voice of that name; espeak-ng takes it by its language.
+        /// </summary>
+        public void SelectVoice(string name)
+        {
+            foreach (string[] voice in Espeak.Voices())
+            {
+                if (voice[0] == name)
+                {
+                    _Voice = voice[1];
+                    return;
+                }
+            }
+            throw new ArgumentException("No matching voice is installed: " + name, "name");
         }
 
         public ReadOnlyCollection<InstalledVoice> GetInstalledVoices()

@@ -48,7 +48,7 @@ namespace Windows.Media.SpeechSynthesis
         public double AudioPitch { get; set; } = 1.0;
     }
 
-    public sealed class SpeechSynthesisStream
+    public sealed class SpeechSynthesisStream : IDisposable
     {
         readonly byte[] _Data;
         ulong _Position;
@@ -71,6 +71,10 @@ namespace Windows.Media.SpeechSynthesis
             _Position += length;
             target.Length = length;
             return Task.FromResult<IBuffer>(target);
+        }
+
+        public void Dispose()
+        {
         }
     }
 

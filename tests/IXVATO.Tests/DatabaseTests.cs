@@ -55,6 +55,17 @@ namespace IXVATO.Tests
             }
         }
 
+        class ScoresRenamed : ScoresAfter
+        {
+            public ScoresRenamed(string connection) : base(connection) { }
+
+            public override void AddColumnsToTable()
+            {
+                base.AddColumnsToTable();
+                Columns.AddIntBox(this, "Score", "Score", 100, true, "Points");
+            }
+        }
+
         /// <summary>
         /// Types into a cell of the grid as a user does: edit, text, end of edit.
         /// </summary>
@@ -133,6 +144,13 @@ namespace IXVATO.Tests
 
             Assert.True(Synchronisation.ColumnExists(after.Columns["Points"]));
             Assert.True(Synchronisation.TableExists(after));
+
+            after.SetParameter("Points", 7);
+            int id = after.NewRow();
+            ScoresRenamed renamed = new ScoresRenamed(_Database.ConnectionString);
+            Synchronisation.CheckTableStructure(renamed);
+            renamed.SetParameter("ID", id);
+            Assert.Equal("7", renamed.Columns["Score"].Value);
         }
 
         [Fact]
@@ -225,6 +243,31 @@ namespace IXVATO.Tests
         }
 
         [Fact]
+        public void FilterDialogRejectsAWrongDateAndAddsANullSearchOnOk()
+        {
+            NewTable1Row(null, 1);
+            Table1Form form = new Table1Form();
+            form.Show();
+            Table1 table = Ui.Field<Table1>(form, "tblTable1");
+            int before = table.Parameters.Count;
+            Filter filter = new Filter(table, table.Columns["DateColumn"], false);
+            filter.Show();
+
+            Ui.Field<TextBox>(filter, "txtFilterValue").Text = "no date";
+            Ui.During(Ui.Field<Button>(filter, "btnADD").PerformClick, Ui.Answer("Datum", DialogResult.OK));
+            Assert.Equal(before, table.Parameters.Count);
+            Assert.False(filter.ChangesMade);
+
+            Ui.Field<ComboBox>(filter, "cboTableColumns").SelectedValue = "TextColumn";
+            Ui.Field<ComboBox>(filter, "cboRationalOperator").SelectedIndex = 6;
+            Ui.Field<Button>(filter, "btnOK").PerformClick();
+
+            Assert.Contains(table.Parameters.Values, p => p.Column.Name == "TextColumn" && p.RationalOperator == Operator.Rational.NULL);
+            filter.Close();
+            form.Close();
+        }
+
+        [Fact]
         public void SortOrdersTheGridByAColumnBothWays()
         {
             foreach (string name in new[] { "mike", "Bert", "Zoe" })
@@ -245,6 +288,7 @@ namespace IXVATO.Tests
             Assert.Equal(ascending.OrderBy(n => n, StringComparer.OrdinalIgnoreCase), ascending);
             Assert.True(ascending.IndexOf("Bert") < ascending.IndexOf("mike") && ascending.IndexOf("mike") < ascending.IndexOf("Zoe"));
             Assert.Equal(Enumerable.Reverse(ascending), descending);
+            Assert.Equal(descending.Count, table.Count);
             form.Close();
         }
 
@@ -350,6 +394,10 @@ namespace IXVATO.Tests
             Assert.Empty(tabs.TabPages);
             Assert.True(table1.MdiParent.Visible);
             table1.MdiParent.Close();
+
+            Permission.OpenForm(tabs, new UsersForm());
+            Permission.OpenForm(tabs, new PermissionsForm());
+            Assert.Equal(new[] { "UsersForm", "PermissionsForm" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Name));
             main.Close();
         }
 

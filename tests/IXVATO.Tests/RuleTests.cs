@@ -18,11 +18,41 @@ namespace IXVATO.Tests
             users.SetParameter("GroupID", 1, 7);
             users.SetParameter("GroupID", 2, 7);
             users.AddParameter("Email", System.DBNull.Value);
+            users.AddParameter("Password", "", "", Operator.Conditional.AND, Operator.Rational.NULL);
 
             string where = SQLCommandStrings.TempParameterString(users.Parameters);
 
             string compact = System.Text.RegularExpressions.Regex.Replace(where, @"\s+", " ").Trim();
-            Assert.Equal("WHERE ( [Name] = @Name0 ) OR ( [GroupID] = @GroupID1 OR [GroupID] = @GroupID2 ) AND ( [Email] IS NULL )", compact);
+            Assert.Equal("WHERE ( [Name] = @Name0 ) OR ( [GroupID] = @GroupID1 OR [GroupID] = @GroupID2 ) AND ( [Email] IS NULL ) AND ( [Password] IS NULL )", compact);
+        }
+
+        [Fact]
+        public void SelectsOrderByTheOrdererAndKeepItsColumnNames()
+        {
+            Users users = new Users();
+            users.Parameters.Clear();
+            users.Orderer = "DESCRIPTION DESC";
+
+            Assert.Contains("ORDER BY DESCRIPTION DESC)", SQLCommandStrings.CommandString(users, SQLCommandStrings.NumberSelectBasis));
+            Assert.Contains("ORDER BY DESCRIPTION DESC)", SQLCommandStrings.CommandString(users, SQLCommandStrings.CountBasiss));
+            Assert.EndsWith("ORDER BY DESCRIPTION DESC", SQLCommandStrings.CommandString(users, SQLCommandStrings.SimpleSelectBasis));
+        }
+
+        [Fact]
+        public void EqualisedComboBoxesKeepTheirOwnSelection()
+        {
+            System.Windows.Forms.Form form = new System.Windows.Forms.Form();
+            System.Windows.Forms.ComboBox full = new System.Windows.Forms.ComboBox { DataSource = new System.Collections.Generic.List<string> { "a", "b", "c" } };
+            System.Windows.Forms.ComboBox empty = new System.Windows.Forms.ComboBox();
+            form.Controls.Add(full);
+            form.Controls.Add(empty);
+            ComboBoxAdapter.EqualiseComboBoxes(empty, full);
+            form.Show();
+
+            empty.SelectedIndex = 2;
+
+            Assert.Equal(0, full.SelectedIndex);
+            form.Close();
         }
 
         [Fact]

@@ -69,6 +69,15 @@ namespace TTS.Tests
 
             Assert.True(shortText > 0.2);
             Assert.True(longText > 2 * shortText);
+            Assert.NotEqual(global::TTS.TTS.speak("Hello.", ""), global::TTS.TTS.speak("Hello.", "German"));
+        }
+
+        [Fact]
+        public void AnAssemblyThatIsNotEmbeddedIsLeftToTheRuntime()
+        {
+            global::TTS.TTS.getVolume();
+
+            Assert.Throws<System.IO.FileNotFoundException>(() => Assembly.Load("No.Such.Assembly"));
         }
 
         [Fact]
