@@ -48,6 +48,9 @@ namespace IXVATO
 				}
 				catch (Exception e)
 				{
+					// The error protocol's own failed open is not logged, as logging writes to the
+					// error protocol again; its AddError reports the failure.
+					if ( this is ErrorProtocol ) throw;
 					ErrorLog.Log( e, new StackFrame(), true, this.GetType().Name );
 				}
 
