@@ -36,7 +36,7 @@ namespace IXVATO
                 Graphics captureGraphics = Graphics.FromImage(captureBitmap);
                 // Copying from the virtual screen's origin also covers monitors placed left of or
                 // above the primary one, which have negative coordinates.
-                captureGraphics.CopyFromScreen(System.Windows.Forms.SystemInformation.VirtualScreen.Left, System.Windows.Forms.SystemInformation.VirtualScreen.Top, 0, 0, captureBitmap.Size);
+                captureGraphics.CopyFromScreen(System.Windows.Forms.SystemInformation.VirtualScreen.Location, Point.Empty, captureBitmap.Size);
                 captureGraphics.Dispose();
 
                 Stream s = new MemoryStream();
@@ -73,7 +73,7 @@ namespace IXVATO
                 Bitmap captureBitmap = new Bitmap(System.Windows.Forms.SystemInformation.VirtualScreen.Width, System.Windows.Forms.SystemInformation.VirtualScreen.Height);
 
                 Graphics captureGraphics = Graphics.FromImage(captureBitmap);
-                captureGraphics.CopyFromScreen(System.Windows.Forms.SystemInformation.VirtualScreen.Left, System.Windows.Forms.SystemInformation.VirtualScreen.Top, 0, 0, captureBitmap.Size);
+                captureGraphics.CopyFromScreen(System.Windows.Forms.SystemInformation.VirtualScreen.Location, Point.Empty, captureBitmap.Size);
                 captureGraphics.Dispose();
 
                 Stream s = new MemoryStream();
