@@ -73,7 +73,7 @@ namespace TTSHost
                 key.SetValue("ProductName", product);
 
             TTS.TTS.RegisterCallbacks(Pointer(PerformAsync, "GmlEventPreformAsyncDelegate"), Pointer(MapCreate, "GmlDsMapCreateDelegate"),
-                Pointer(MapAddDouble, "GmlDsMapCreateDoubleDelegate"), Pointer(MapAddString, "GmlDsMapCreateStringDelegate"));
+                Pointer(MapAddDouble, "GmlDsMapAddDoubleDelegate"), Pointer(MapAddString, "GmlDsMapAddStringDelegate"));
 
             Console.WriteLine("setVolume(0.8) = " + TTS.TTS.setVolume(0.8) + ", getVolume() = " + TTS.TTS.getVolume());
             Console.WriteLine("setRate(1.2) = " + TTS.TTS.setRate(1.2) + ", getRate() = " + TTS.TTS.getRate());

@@ -25,11 +25,11 @@ namespace TTS
         private delegate Int32 GmlDsMapCreateDelegate(int n);
         private static GmlDsMapCreateDelegate GmlDsMapCreate;
 
-        private delegate bool GmlDsMapCreateDoubleDelegate(int map, string key, double value);
-        private static GmlDsMapCreateDoubleDelegate GmlDsMapCreateDouble;
+        private delegate bool GmlDsMapAddDoubleDelegate(int map, string key, double value);
+        private static GmlDsMapAddDoubleDelegate GmlDsMapAddDouble;
 
-        private delegate bool GmlDsMapCreateStringDelegate(int map, string key, string value);
-        private static GmlDsMapCreateStringDelegate GmlDsMapCreateString;
+        private delegate bool GmlDsMapAddStringDelegate(int map, string key, string value);
+        private static GmlDsMapAddStringDelegate GmlDsMapAddString;
 
         static TTS()
         {
@@ -57,9 +57,9 @@ namespace TTS
 
             GmlDsMapCreate = Marshal.GetDelegateForFunctionPointer<GmlDsMapCreateDelegate>(new IntPtr(arg2));
 
-            GmlDsMapCreateDouble = Marshal.GetDelegateForFunctionPointer<GmlDsMapCreateDoubleDelegate>(new IntPtr(arg3));
+            GmlDsMapAddDouble = Marshal.GetDelegateForFunctionPointer<GmlDsMapAddDoubleDelegate>(new IntPtr(arg3));
 
-            GmlDsMapCreateString = Marshal.GetDelegateForFunctionPointer<GmlDsMapCreateStringDelegate>(new IntPtr(arg4));
+            GmlDsMapAddString = Marshal.GetDelegateForFunctionPointer<GmlDsMapAddStringDelegate>(new IntPtr(arg4));
 
             Console.WriteLine("DLL TTS RegisterCallbacks");
             return 0;
@@ -145,18 +145,18 @@ namespace TTS
                 Console.WriteLine("DLL Async UWP Speak " + text + " Volume: " + DefaultConfig.Volume + " Rate: " + DefaultConfig.Rate + " Voice: " + voiceName);
                 string dataBuffered = speakUWP(text, voiceName).GetAwaiter().GetResult();
                 int dsMapIndex = GmlDsMapCreate(0);
-                GmlDsMapCreateString(dsMapIndex, "type", "tts_pc");
-                GmlDsMapCreateString(dsMapIndex, "engine", "UWP");
-                GmlDsMapCreateString(dsMapIndex, "id", unique_id_value_for_call);
-                GmlDsMapCreateString(dsMapIndex, "data", dataBuffered);
-                GmlDsMapCreateString(dsMapIndex, "tts_pc_status", "0");
-                GmlDsMapCreateString(dsMapIndex, "tts_pc_string", text);
+                GmlDsMapAddString(dsMapIndex, "type", "tts_pc");
+                GmlDsMapAddString(dsMapIndex, "engine", "UWP");
+                GmlDsMapAddString(dsMapIndex, "id", unique_id_value_for_call);
+                GmlDsMapAddString(dsMapIndex, "data", dataBuffered);
+                GmlDsMapAddString(dsMapIndex, "tts_pc_status", "0");
+                GmlDsMapAddString(dsMapIndex, "tts_pc_string", text);
                 GmlEventPreformAsync(dsMapIndex, EVENT_OTHER_SOCIAL);
                 Console.WriteLine("DLL TTS Send: " + unique_id_value_for_call);
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
             }
         }
         static private void dotNetCall(string text, string voiceName, string unique_id_value_for_call)
@@ -166,12 +166,12 @@ namespace TTS
                 Console.WriteLine("DLL Async Speak " + text + " Volume: " + DefaultConfig.Volume + " Rate: " + DefaultConfig.Rate + " Voice: " + voiceName);
                 string dataBuffered = speaks(text, voiceName);
                 int dsMapIndex = GmlDsMapCreate(0);
-                GmlDsMapCreateString(dsMapIndex, "type", "tts_pc");
-                GmlDsMapCreateString(dsMapIndex, "engine", "DOTNET");
-                GmlDsMapCreateString(dsMapIndex, "id", unique_id_value_for_call);
-                GmlDsMapCreateString(dsMapIndex, "data", dataBuffered);
-                GmlDsMapCreateString(dsMapIndex, "tts_pc_status", "0");
-                GmlDsMapCreateString(dsMapIndex, "tts_pc_string", text);
+                GmlDsMapAddString(dsMapIndex, "type", "tts_pc");
+                GmlDsMapAddString(dsMapIndex, "engine", "DOTNET");
+                GmlDsMapAddString(dsMapIndex, "id", unique_id_value_for_call);
+                GmlDsMapAddString(dsMapIndex, "data", dataBuffered);
+                GmlDsMapAddString(dsMapIndex, "tts_pc_status", "0");
+                GmlDsMapAddString(dsMapIndex, "tts_pc_string", text);
                 GmlEventPreformAsync(dsMapIndex, EVENT_OTHER_SOCIAL);
                 Console.WriteLine("DLL TTS Send: " + unique_id_value_for_call);   
             });
@@ -212,14 +212,14 @@ namespace TTS
                 maps.Add(map);
             }
 
-            var json2 = new {
+            var json = new {
                 size = maps.Count,
                 voices = maps
             };
 
-            Console.WriteLine("Voices: " + JsonConvert.SerializeObject(json2));
+            Console.WriteLine("Voices: " + JsonConvert.SerializeObject(json));
 
-            return JsonConvert.SerializeObject(json2);
+            return JsonConvert.SerializeObject(json);
         }
         static private string getVoicesDotNet()
         {
@@ -235,21 +235,21 @@ namespace TTS
                 Dictionary<string, string> map = new Dictionary<string, string>();
                 VoiceInfo info = voice.VoiceInfo;
                 map["name"] = info.Name;
-                map["gender"] = Convert.ToInt32(info.Gender) == 1 ? "male" : "female";
+                map["gender"] = info.Gender == System.Speech.Synthesis.VoiceGender.Male ? "male" : "female";
                 map["culture"] = Convert.ToString(info.Culture);
                 map["enabled"] = voice.Enabled ? "true" : "false";
                 maps.Add(map);
             }
             synthesizer.Dispose();
 
-            var json2 = new {
+            var json = new {
                 size = maps.Count,
                 voices = maps
             };
 
-            Console.WriteLine("Voices: " + JsonConvert.SerializeObject(json2));
+            Console.WriteLine("Voices: " + JsonConvert.SerializeObject(json));
 
-            return JsonConvert.SerializeObject(json2);
+            return JsonConvert.SerializeObject(json);
         }
 
         static public double getVolume()

@@ -33,7 +33,7 @@ namespace TTS.Tests
             DsMapAddDouble addDouble = (map, key, value) => { Maps[map][key] = value; return true; };
             DsMapAddString addString = (map, key, value) => { Maps[map][key] = value; return true; };
             global::TTS.TTS.RegisterCallbacks(Pointer(perform, "GmlEventPreformAsyncDelegate"), Pointer(create, "GmlDsMapCreateDelegate"),
-                Pointer(addDouble, "GmlDsMapCreateDoubleDelegate"), Pointer(addString, "GmlDsMapCreateStringDelegate"));
+                Pointer(addDouble, "GmlDsMapAddDoubleDelegate"), Pointer(addString, "GmlDsMapAddStringDelegate"));
         }
 
         /// <summary>
