@@ -24,17 +24,14 @@ namespace IXVATO
         /// </summary>
         public static void SetDataGridViewColumnOrder(Table tbl)
         {
-            int position;
-            Column Column;
             foreach (DataGridViewColumn dgvCol in tbl.DataGridView.Columns)
             {
-                position = dgvCol.Index;
-                Column = tbl.Columns[dgvCol.Name];
+                Column column = tbl.Columns[dgvCol.Name];
                 // A grid column with no matching Table column is skipped; the columns after it
                 // still take their stored order and visibility.
-                if (Column == null) continue;
-                dgvCol.DisplayIndex = Column.DgvIndex;
-                dgvCol.Visible = Column.Visible;
+                if (column == null) continue;
+                dgvCol.DisplayIndex = column.DgvIndex;
+                dgvCol.Visible = column.Visible;
             }
         }
         #endregion
@@ -66,13 +63,11 @@ namespace IXVATO
         private static void CheckExistanceOfColumnInSettingsTable(Table tbl, DataTable dtSettingsTable, EnumerableRowCollection<DataRow> SettingsTable, int index)
         {
             string columnName = tbl.Columns[index].Name;
-            var count = from row in SettingsTable
+            var rows = from row in SettingsTable
                 where row.Field<string>(dtSettingsTable.Columns["ColumnName"]) == columnName
                 select row;
 
-            int anzahl;
-
-            anzahl = count.Count();
+            int anzahl = rows.Count();
             
             if (anzahl == 0)
                 AddColumnToTableSettings(tbl, index, columnName);

@@ -23,18 +23,17 @@ namespace IXVATO
         {
             foreach (Type type in assembly.GetTypes())
             {
-                var settings = type;
-                if (settings.Name == "Settings" && typeof(SettingsBase).IsAssignableFrom(settings))
+                if (type.Name == "Settings" && typeof(SettingsBase).IsAssignableFrom(type))
                 {
-                    var Settings = (SettingsBase)settings.GetProperty("Default").GetValue(null, null);
+                    var settings = (SettingsBase)type.GetProperty("Default").GetValue(null, null);
 
-                    foreach (SettingsProperty s in Settings.Properties)
+                    foreach (SettingsProperty s in settings.Properties)
                     {
                         if (s.Name == "Connection")
                         {
                             // The value is set in memory only; nothing here calls Save, so it is
                             // not kept after the program ends unless the caller saves.
-                            Settings[s.Name] = connectionString;
+                            settings[s.Name] = connectionString;
                         }
                     }
 

@@ -19,9 +19,6 @@ namespace IXVATO
         public static string SimpleSelectBasis = "SELECT TOP {0} {4} FROM {1}  {2} ORDER BY {3}";
         public static string CountBasiss = "WITH TempTable AS (SELECT TOP {0} {4} FROM {1}  {2} ORDER BY {5} DESC) SELECT COUNT ({4}) FROM TempTable";
         public static string GroupSimpleSelect = "SELECT {4} FROM {1}  {2} GROUP BY {3}";
-        /// <summary>
-        /// Not used by the methods shown here.
-        /// </summary>
         public static string InsertBasis = "INSERT INTO {0} ({1}) VALUES ({2})";
 
         #endregion
@@ -81,14 +78,7 @@ namespace IXVATO
 
         public static string AggregateCommandString(Table table, string field, string aggregateFunction)
         {
-
-            string commandString = string.Empty;
-
-            {
-                commandString = string.Format("SELECT {0}({1}) FROM {2} {3}", aggregateFunction, field, table.TableName, TempParameterString(table.Parameters));
-            }
-
-            return commandString;
+            return string.Format("SELECT {0}({1}) FROM {2} {3}", aggregateFunction, field, table.TableName, TempParameterString(table.Parameters));
         }
 
         #endregion
@@ -132,13 +122,13 @@ namespace IXVATO
             }
 
             int parLine = 0;
-            int index2 = 0;
+            int groupLine = 0;
             string starter = string.Empty;
 
             foreach (var item in parameterGroup)
             {
                 if (parLine == 0) temp.Append(" WHERE ");
-                index2 = 0;
+                groupLine = 0;
 
 
                 foreach (int key in item.Value)
@@ -149,13 +139,13 @@ namespace IXVATO
                     // to the previous one.
                     starter = Operator.ConditionalToString(parameters[key].ConditionalOperator);
                     if (parLine == 0) starter = string.Empty;
-                    if (index2 == 0) starter += " ( ";
+                    if (groupLine == 0) starter += " ( ";
 
                     // A DBNull value switches the operator to the NULL form; it and the NULL
                     // operator omit the placeholder, as AddParametersToCmd adds no parameter for them.
                     temp.AppendFormat(" {0} [{1}] {2} {3} ", starter, parameters[key].Column.Name, parameters[key].Value != DBNull.Value ? Operator.RationalToString(parameters[key].RationalOperator) : Operator.RationalToString(Operator.Rational.NULL), parameters[key].Value != DBNull.Value && parameters[key].RationalOperator != Operator.Rational.NULL ? "@" + parameters[key].ParameterName : string.Empty);
                     parLine++;
-                    index2++;
+                    groupLine++;
                 }
                 temp.Append(" ) ");
 

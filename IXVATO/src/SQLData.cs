@@ -80,15 +80,11 @@ namespace IXVATO
         /// </summary>
         public static SqlDataReader GetDataReader(Table table)
         {
-            SqlDataReader rdr;
-
             SqlCommand cmd = new SqlCommand(SQLCommandStrings.CommandString(table, SQLCommandStrings.NumberSelectBasis), table.Connection);
             SQLCommandStrings.AddParametersToCmd(cmd, table.Parameters);
 
             // Execute the Command
-            rdr = cmd.ExecuteReader();
-
-            return rdr;
+            return cmd.ExecuteReader();
         }
 
         #endregion
@@ -108,46 +104,44 @@ namespace IXVATO
         {
             StringBuilder sbColumnNames = new StringBuilder();
             StringBuilder sbParameterNames = new StringBuilder();
-            List<int> columnIDsToDelete = new List<int>();
+            List<int> parameterKeysToDelete = new List<int>();
             HashSet<Column> parameterColumns = new HashSet<Column>();   // Damit die gleichen Parameter nur einmal im insert-sql statement erscheinen
             List<Parameter> insertParameters = new List<Parameter>();
 
             // The first parameter per column wins. Only equality parameters on non-identifier
             // columns become insert values. All others are removed from table.Parameters, so the
             // table's filter is changed as a side effect.
-            foreach (var Parameter in table.Parameters)
+            foreach (var pair in table.Parameters)
             {
-                if (parameterColumns.Add(Parameter.Value.Column))
+                if (parameterColumns.Add(pair.Value.Column))
                 {
-                    if (Parameter.Value.RationalOperator == Operator.Rational.equal && !Parameter.Value.Column.IsIdentifier)
-                        insertParameters.Add(Parameter.Value);
+                    if (pair.Value.RationalOperator == Operator.Rational.equal && !pair.Value.Column.IsIdentifier)
+                        insertParameters.Add(pair.Value);
                     else
-                        columnIDsToDelete.Add(Parameter.Key);
+                        parameterKeysToDelete.Add(pair.Key);
                 }
                 else
                 {
-                    columnIDsToDelete.Add(Parameter.Key);
+                    parameterKeysToDelete.Add(pair.Key);
                 }
             }
 
             // Do after loop
-            foreach (int ColumnID in columnIDsToDelete)
+            foreach (int key in parameterKeysToDelete)
             {
                 // Removal waits until here because changing table.Parameters during the first loop
                 // would invalidate its enumeration.
-                table.Parameters.Remove(ColumnID);
+                table.Parameters.Remove(key);
             }
 
             int loopCounter = 0;
-            Parameter param;
             foreach (Parameter parameter in insertParameters)
             {
-                param = parameter;
                 // For example, columns Name and Year give "[Name],[Year]" and "@<name1>,@<name2>",
                 // with no leading comma.
                 string separator = (loopCounter == 0) ? string.Empty : ",";
-                sbColumnNames.Append(string.Format("{0}[{1}]", separator, param.Column.Name));
-                sbParameterNames.Append(string.Format("{0}@{1}", separator, param.ParameterName));
+                sbColumnNames.Append(string.Format("{0}[{1}]", separator, parameter.Column.Name));
+                sbParameterNames.Append(string.Format("{0}@{1}", separator, parameter.ParameterName));
                 loopCounter++;
             }
 
@@ -156,8 +150,7 @@ namespace IXVATO
 
             foreach (Parameter parameter in insertParameters)
             {
-                param = parameter;
-                Command.Parameters.Add("@" + param.ParameterName, param.Column.DBType).Value = param.Value;
+                Command.Parameters.Add("@" + parameter.ParameterName, parameter.Column.DBType).Value = parameter.Value;
             }
 
             // Leeres Insert falls nix gesetzt
@@ -203,7 +196,7 @@ namespace IXVATO
             DataTable dtFormFieldsValues = table.DataTable;
             table.Parameters.Clear();
 
-            int foreginKeyIdentifier = 0;
+            int copyIdentifier = 0;
 
             foreach (DataRow row in dtFormFieldsValues.Rows)
             {
@@ -214,7 +207,7 @@ namespace IXVATO
                         table.SetParameter(column.Name, row[column.Name]);
                 }
                 // Create new Row
-                foreginKeyIdentifier = table.NewRow();
+                copyIdentifier = table.NewRow();
                 // Only the first matching row is copied. If nothing matches, the method returns 0.
                 break;
             }
@@ -225,7 +218,7 @@ namespace IXVATO
             {
                 table.Parameters.Add(parameter.Key, parameter.Value);
             }
-            return foreginKeyIdentifier;
+            return copyIdentifier;
         }
 
         #endregion

@@ -138,7 +138,6 @@ namespace IXVATO
                     columnIdentity = " IDENTITY(1,1) PRIMARY KEY";
                 }
 
-                columnDefaultValue = string.Empty;
                 columnDefaultValue = column.DefaultValue;
                 // DefaultValue must not be null here. An empty string means no DEFAULT clause, and
                 // "((0))" gives "DEFAULT ((0))".
@@ -147,9 +146,9 @@ namespace IXVATO
                     columnDefaultValue = "DEFAULT " + column.DefaultValue.ToString();
                 }
 
-                string columnSqlStatementTemplateNOTUSED = "{0} [{1}] [{2}] {3} {4} {5}";
+                string columnSqlStatementTemplate = "{0} [{1}] [{2}] {3} {4} {5}";
 
-                string columnInformation = string.Format(columnSqlStatementTemplateNOTUSED, columnSeparator, columnName, columnDBType, columnValueSize, columnIdentity, columnDefaultValue);
+                string columnInformation = string.Format(columnSqlStatementTemplate, columnSeparator, columnName, columnDBType, columnValueSize, columnIdentity, columnDefaultValue);
                 tableColumns += columnInformation;
             }
 
@@ -231,8 +230,7 @@ namespace IXVATO
                     columnIdentity = " IDENTITY(1,1) PRIMARY KEY";
                 }
 
-                string columnDefaultValue = String.Empty;
-                columnDefaultValue = column.DefaultValue.ToString();
+                string columnDefaultValue = column.DefaultValue.ToString();
                 if (columnDefaultValue != String.Empty)
                 {
                     columnDefaultValue = "DEFAULT " + column.DefaultValue.ToString();
@@ -287,7 +285,6 @@ namespace IXVATO
 
         public static string ColumnDefaultValue(Column column)
         {
-            string returnValue = string.Empty;
             Table tbl = column.ParentTable;
             string tableName = tbl.TableName;
 
@@ -304,11 +301,7 @@ namespace IXVATO
 
             // Convert.ToString turns both "no such column" (null) and "no default" (DBNull) into
             // "".
-            string customValue = Convert.ToString((sqlCommand.ExecuteScalar()));
-
-            returnValue = customValue;
-
-            return returnValue;
+            return Convert.ToString(sqlCommand.ExecuteScalar());
         }
 
         public static void ChangeColumnDefaultValue(Column column)
@@ -342,8 +335,7 @@ namespace IXVATO
                 }
                 else
                 {
-                    string columnDefaultValue = String.Empty;
-                    columnDefaultValue = column.DefaultValue.ToString();
+                    string columnDefaultValue = column.DefaultValue.ToString();
                     if (columnDefaultValue != String.Empty)
                     {
                         columnDefaultValue = "DEFAULT " + column.DefaultValue.ToString();

@@ -669,15 +669,11 @@ namespace IXVATO
 		/// </summary>
 		public string Value( string columnName, int identifier, string identifierName = "ID" )
 		{
-			string value = string.Empty;
-
 			this.Parameters.Clear();
 
 			this.SetParameter( identifierName, identifier );
 
-			value = this.Columns[columnName].Value.ToString();
-
-			return value;
+			return this.Columns[columnName].Value;
 		}
         
 		public virtual void LoadSettingsFromSettingsTable()
