@@ -7,8 +7,8 @@ namespace IXVATO
     {
         #region Timer
         /// <summary>
-        /// Both timers are shared by the whole process; each Start method adds a Tick handler again
-        /// on every call.
+        /// Both timers are shared by the whole process; each Start method removes its Tick handler
+        /// before adding it, so a timer holds one.
         /// </summary>
         public static Timer timAutoCheck = new Timer();
         public static Timer timCriticalCheck = new Timer();

@@ -574,16 +574,16 @@ namespace IXVATO
             Items.Add(RefreshRefreshControls);
             Items.Add(RefreshItem);
 
-            // Sort-by entries carry the Table column name as the item Name, which temColumn_Click
-            // reads back to choose the column.
+            // Sort-by entries carry the Table column name as the item Name, which
+            // _OrderByColumn_Click reads back to choose the column.
             for (int i = 0; i < ParentTable.Columns.Count() ; i++)
             {
                 string name = ParentTable.Columns[i].HeaderText;
-                ToolStripMenuItem Column = new ToolStripMenuItem();
-                Column.Text = name;
-                Column.Name = ParentTable.Columns[i].Name;
-                Column.Click += new EventHandler(temColumn_Click);
-                (Items["OrderBy"] as ToolStripMenuItem).DropDownItems.Add(Column);
+                ToolStripMenuItem columnItem = new ToolStripMenuItem();
+                columnItem.Text = name;
+                columnItem.Name = ParentTable.Columns[i].Name;
+                columnItem.Click += new EventHandler(_OrderByColumn_Click);
+                (Items["OrderBy"] as ToolStripMenuItem).DropDownItems.Add(columnItem);
             }
 
             (Items["Calculated"] as ToolStripMenuItem).DropDownItems.Add(Sum);
@@ -621,14 +621,14 @@ namespace IXVATO
         }
         #endregion 
         
-        #region temColumn_Click, Orderby
+        #region OrderByColumn_Click
         
         /// <summary>
         /// Maps the clicked entry's Name back to the Table column and sorts by it.
         /// </summary>
-        private void temColumn_Click(object sender, EventArgs e)
+        private void _OrderByColumn_Click(object sender, EventArgs e)
         {
-            string name = ParentTable.Columns[(sender as ToolStripItem).Name.ToString()].Name;
+            string name = ParentTable.Columns[(sender as ToolStripItem).Name].Name;
             ParentTable.OrderByColumn(name);
         }
         #endregion
@@ -770,8 +770,8 @@ namespace IXVATO
             }
             if (ColumnName != string.Empty)
             {
-                string sum = ParentTable.Columns[ColumnName].Avg.ToString();
-                MessageBox.Show(ParentTable.Columns[ColumnName].HeaderText + ": " + sum, Language.GetString(LStrings.Average), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                string avg = ParentTable.Columns[ColumnName].Avg.ToString();
+                MessageBox.Show(ParentTable.Columns[ColumnName].HeaderText + ": " + avg, Language.GetString(LStrings.Average), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
         #endregion
@@ -789,8 +789,8 @@ namespace IXVATO
             }
             if (ColumnName != string.Empty)
             {
-                string sum = ParentTable.Columns[ColumnName].Max.ToString();
-                MessageBox.Show(ParentTable.Columns[ColumnName].HeaderText + ": " + sum, Language.GetString(LStrings.Max), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                string max = ParentTable.Columns[ColumnName].Max.ToString();
+                MessageBox.Show(ParentTable.Columns[ColumnName].HeaderText + ": " + max, Language.GetString(LStrings.Max), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
         #endregion
@@ -808,8 +808,8 @@ namespace IXVATO
             }
             if (ColumnName != string.Empty)
             {
-                string sum = ParentTable.Columns[ColumnName].Min.ToString();
-                MessageBox.Show(ParentTable.Columns[ColumnName].HeaderText + ": " + sum, Language.GetString( LStrings.Min), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                string min = ParentTable.Columns[ColumnName].Min.ToString();
+                MessageBox.Show(ParentTable.Columns[ColumnName].HeaderText + ": " + min, Language.GetString( LStrings.Min), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
         #endregion

@@ -86,11 +86,11 @@ namespace IXVATO
                     // Indexes 4 and 5 are the two like-style operators; the display shows the
                     // value wrapped in stars, e.g. "abc" becomes "*abc*", while the stored value
                     // stays plain.
-                    if (cboRationalOperator.SelectedIndex == 4 | cboRationalOperator.SelectedIndex == 5) FilterDisplayValue = "*" + _FilterDisplayValue.ToString() + "*";
+                    if (cboRationalOperator.SelectedIndex == (int)Operator.Rational.like | cboRationalOperator.SelectedIndex == (int)Operator.Rational.notlike) FilterDisplayValue = "*" + _FilterDisplayValue.ToString() + "*";
                 }
                 // Index 6 is the NULL search; it overrides whatever value the branches above
                 // produced, so it must stay after them.
-                if (cboRationalOperator.SelectedIndex == 6)
+                if (cboRationalOperator.SelectedIndex == (int)Operator.Rational.NULL)
                 {
                     _FilterValue = DBNull.Value;
                     FilterDisplayValue = "NULL";
@@ -240,7 +240,7 @@ namespace IXVATO
         private void SetComboBoxSourcesForParameterProperties()
         {
             // Items are added in enum order, so a SelectedIndex here is used as the enum value in
-            // AddParameter; the fixed indexes 4, 5 and 6 used elsewhere depend on this order.
+            // AddParameter; the indexes compared with Rational values elsewhere depend on this order.
             foreach (Operator.Conditional conditional in Enum.GetValues(typeof(Operator.Conditional)).Cast<Operator.Conditional>()) cboConditionalOperator.Items.Add(Operator.ConditionalToTranslatedString(conditional));
             foreach (Operator.Rational rational in Enum.GetValues(typeof(Operator.Rational)).Cast<Operator.Rational>()) cboRationalOperator.Items.Add(Operator.RationalToTranslatedString(rational));
 
@@ -253,8 +253,8 @@ namespace IXVATO
 
             cboConditionalOperator.SelectedIndex = 0;
             cboRationalOperator.SelectedIndex = 0;
-            // Resets the selection to the first sorted column, overriding line 209; the
-            // constructor sets the wanted column afterwards.
+            // Resets the selection to the first sorted column, overriding the SelectedValue set
+            // above; the constructor sets the wanted column afterwards.
             cboTableColumns.SelectedIndex = 0;
             // Handlers are attached only after the initial indexes are set, so the setup does not
             // run them.
@@ -266,11 +266,11 @@ namespace IXVATO
             SetFormText();
             SelectUsedControl();
             // Text columns default to index 4, a like-style search.
-            if (UsedColumn.Type == typeof(String)) cboRationalOperator.SelectedIndex = 4;
+            if (UsedColumn.Type == typeof(String)) cboRationalOperator.SelectedIndex = (int)Operator.Rational.like;
         }
         private void cboRationalOperator_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (cboRationalOperator.SelectedIndex == 6)//NULL-Suche
+            if (cboRationalOperator.SelectedIndex == (int)Operator.Rational.NULL)//NULL-Suche
             {
                 txtFilterValue.Visible = false;
                 cboFilterValue.Visible = false;
@@ -301,12 +301,12 @@ namespace IXVATO
             {
                 if (UsedControl is TextBox)
                 {
-                    TextBox UCE = UsedControl as TextBox;
-                    if (UCE.AutoCompleteMode == AutoCompleteMode.SuggestAppend)
+                    TextBox usedTextBox = UsedControl as TextBox;
+                    if (usedTextBox.AutoCompleteMode == AutoCompleteMode.SuggestAppend)
                     {
-                        txtFilterValue.AutoCompleteCustomSource = UCE.AutoCompleteCustomSource;
-                        txtFilterValue.AutoCompleteMode = UCE.AutoCompleteMode;
-                        txtFilterValue.AutoCompleteSource = UCE.AutoCompleteSource;
+                        txtFilterValue.AutoCompleteCustomSource = usedTextBox.AutoCompleteCustomSource;
+                        txtFilterValue.AutoCompleteMode = usedTextBox.AutoCompleteMode;
+                        txtFilterValue.AutoCompleteSource = usedTextBox.AutoCompleteSource;
                         return;
                     }
                 }
@@ -319,15 +319,15 @@ namespace IXVATO
         }
         private void SetFilterComboBox()
         {
-            ComboBox UCE = UsedControl as ComboBox;
+            ComboBox usedComboBox = UsedControl as ComboBox;
             // Copies the table control's binding so the filter offers exactly the same values and
             // keys.
-            cboFilterValue.DataSource = UCE.DataSource;
-            cboFilterValue.ValueMember = UCE.ValueMember;
-            cboFilterValue.DisplayMember = UCE.DisplayMember;
-            cboFilterValue.AutoCompleteCustomSource = UCE.AutoCompleteCustomSource;
-            cboFilterValue.AutoCompleteMode = UCE.AutoCompleteMode;
-            cboFilterValue.AutoCompleteSource = UCE.AutoCompleteSource;
+            cboFilterValue.DataSource = usedComboBox.DataSource;
+            cboFilterValue.ValueMember = usedComboBox.ValueMember;
+            cboFilterValue.DisplayMember = usedComboBox.DisplayMember;
+            cboFilterValue.AutoCompleteCustomSource = usedComboBox.AutoCompleteCustomSource;
+            cboFilterValue.AutoCompleteMode = usedComboBox.AutoCompleteMode;
+            cboFilterValue.AutoCompleteSource = usedComboBox.AutoCompleteSource;
         }
         private void SelectUsedControl()
         {
@@ -419,7 +419,7 @@ namespace IXVATO
         }
         private Boolean FilterValueIsValid()
         {
-            if (cboRationalOperator.SelectedIndex == 6) return true;//NULL-Suche
+            if (cboRationalOperator.SelectedIndex == (int)Operator.Rational.NULL) return true;//NULL-Suche
             if (UsedControl is CheckBox || UsedColumn.DBType == SqlDbType.Bit || UsedControl is ComboBox) { return true; }
             else if (UsedControl == null || UsedControl is TextBox || UsedControl is MaskedTextBox)
             {
@@ -441,7 +441,7 @@ namespace IXVATO
                 if (UsedTable.Columns[ColumnNameToFilter].Type == typeof(Int32))
                 {
                     // Integer columns cannot use like-style search, so it falls back to index 0.
-                    if (cboRationalOperator.SelectedIndex == 4 || cboRationalOperator.SelectedIndex == 5) { cboRationalOperator.SelectedIndex = 0; }
+                    if (cboRationalOperator.SelectedIndex == (int)Operator.Rational.like || cboRationalOperator.SelectedIndex == (int)Operator.Rational.notlike) { cboRationalOperator.SelectedIndex = 0; }
                     Int32 output = 0;
                     if (Int32.TryParse(input, out output)) { txtFilterValue.Text = output.ToString(); return true; }
                     else { txtFilterValue.Text = "0"; MessageBox.Show("Wert kann nicht in ein Integer formatiert werden!", "Integer", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return false; }

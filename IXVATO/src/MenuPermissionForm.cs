@@ -44,17 +44,17 @@ namespace IXVATO
             foreach (System.Data.DataRow dr in dt.Rows)
             {
                 //PermissionGroup
-                int PermissionGroupID = 0;
+                int permissionGroupID = 0;
                 // An ID or default permission that does not parse stays 0 instead of throwing.
-                int.TryParse(dr["ID"].ToString(), out PermissionGroupID);
+                int.TryParse(dr["ID"].ToString(), out permissionGroupID);
 
                 //Permission
-                int Permission = 0;
-                int.TryParse(dr["DefaultPermission"].ToString(), out Permission);
+                int permission = 0;
+                int.TryParse(dr["DefaultPermission"].ToString(), out permission);
 
                 tblmenuPermissions.Parameters.Clear();
                 tblmenuPermissions.SetParameter("Deleted", false, -1);
-                tblmenuPermissions.SetParameter("PermissionGroupID", PermissionGroupID, -1);
+                tblmenuPermissions.SetParameter("PermissionGroupID", permissionGroupID, -1);
                 tblmenuPermissions.SetParameter("NodeName", nodeName, -1);
                 tblmenuPermissions.SetParameter("MenuName", _treeView.Name, -1);
                 // Count reflects the filter just set: menu, node, group and not deleted.
@@ -62,7 +62,7 @@ namespace IXVATO
                 {
                     // The permission filter is set only here, so the new row picks up the group's
                     // default permission along with the other filter values.
-                    tblmenuPermissions.SetParameter("Permission", Permission, -1);
+                    tblmenuPermissions.SetParameter("Permission", permission, -1);
                     tblmenuPermissions.NewRow();
                 }
             }

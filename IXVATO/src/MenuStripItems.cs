@@ -76,11 +76,7 @@ namespace IXVATO
         public static ComboBox GetMenuItemsComboBox(MenuStrip menuStrip)
         {
             ComboBox cb = new ComboBox();
-            DataTable dt = new DataTable();
-            DataSet ds = new DataSet();
-            ds = GetMenuItemsDataSet(menuStrip);
-            dt = ds.Tables[0];
-            cb.DataSource = dt;
+            cb.DataSource = GetMenuItemsDataSet(menuStrip).Tables[0];
             cb.ValueMember = "Name";
             cb.DisplayMember = "Text";
             cb.AutoCompleteMode = AutoCompleteMode.SuggestAppend;

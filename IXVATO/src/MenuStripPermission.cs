@@ -177,8 +177,7 @@ namespace IXVATO
         /// </summary>
         private void SetPermissionGroupsComboBox()
         {
-            SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter = SQLTableData.GetDataAdapter(tblPermissionGroups);
+            SqlDataAdapter adapter = SQLTableData.GetDataAdapter(tblPermissionGroups);
             DataTable dataTable = new DataTable();
             adapter.Fill(dataTable);
             cboPermissionGroups.DataSource = dataTable;
@@ -209,7 +208,7 @@ namespace IXVATO
             DataTable dtPermissionGroups = new DataTable();
             dtPermissionGroups.Load(pgReader);
             EnumerableRowCollection<DataRow> pgQueue = dtPermissionGroups.AsEnumerable();
-            IEnumerable<int> query = pgQueue.Select(emp =>emp.Field<int>(dtPermissionGroups.Columns["ID"]));
+            IEnumerable<int> query = pgQueue.Select(row => row.Field<int>(dtPermissionGroups.Columns["ID"]));
 
             // Reads with the current parameters, so ItemName must already be set to the selected
             // node.
@@ -236,7 +235,7 @@ namespace IXVATO
                     // The group and permission are added as parameters only for NewRow, then
                     // removed so the next loop and refresh filter by item alone.
                     menuStripPermissions.AddParameter(menuStripPermissions.Columns["PermissionGroupID"], id, "", Operator.Conditional.AND, Operator.Rational.equal, -1);
-                    menuStripPermissions.AddParameter(menuStripPermissions.Columns["Permission"], permission, "", Operator.Conditional.AND, Operator.Rational.equal, -1); ;
+                    menuStripPermissions.AddParameter(menuStripPermissions.Columns["Permission"], permission, "", Operator.Conditional.AND, Operator.Rational.equal, -1);
                     menuStripPermissions.NewRow();
                     menuStripPermissions.RemoveParameter(menuStripPermissions.GetParameterKey("Permission"));
                     menuStripPermissions.RemoveParameter(menuStripPermissions.GetParameterKey("PermissionGroupID"));

@@ -14,9 +14,9 @@ namespace IXVATO
         /// Returns SQL fragments; like, notlike and NULL carry their own spaces, the symbol
         /// operators none.
         /// </summary>
-        public static String RationalToString(Rational rationalInt)
+        public static String RationalToString(Rational rational)
         {
-            switch (rationalInt) {
+            switch (rational) {
                 case (Rational.equal):
                     return "=";
                 case (Rational.unequal):
@@ -41,9 +41,9 @@ namespace IXVATO
 				    return String.Empty;
 			}
         }
-        public static String ConditionalToString(Conditional conditionalInt)
+        public static String ConditionalToString(Conditional conditional)
         {
-            switch (conditionalInt) {
+            switch (conditional) {
                 case (Conditional.AND):
                     return " AND ";
                 case (Conditional.OR):
@@ -55,9 +55,9 @@ namespace IXVATO
         /// <summary>
         /// User-facing labels; only like, notlike and the conditionals go through Language.
         /// </summary>
-        public static String RationalToTranslatedString(Rational rationalInt)
+        public static String RationalToTranslatedString(Rational rational)
         {
-            switch (rationalInt)
+            switch (rational)
             {
                 case (Rational.equal):
                     return "=";
@@ -81,9 +81,9 @@ namespace IXVATO
                     return String.Empty;
             }
         }
-        public static String ConditionalToTranslatedString(Conditional conditionalInt)
+        public static String ConditionalToTranslatedString(Conditional conditional)
         {
-            switch (conditionalInt)
+            switch (conditional)
             {
                 case (Conditional.AND):
                     return Language.GetString(LStrings.And);

@@ -66,7 +66,7 @@ namespace IXVATO
         #endregion
         #region "  ==  " + GroupID
         /// <summary>
-        /// -1 is the default group id, the same value the callers shown here pass.
+        /// -1 is the default group id, the same value the callers pass.
         /// </summary>
         private int _GroupID = -1;
         public int GroupID

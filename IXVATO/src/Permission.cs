@@ -49,11 +49,7 @@ namespace IXVATO
             get
             {
                 ComboBox combo = new ComboBox();
-                DataTable table = new DataTable();
-                DataSet ds = new DataSet();
-                ds = DataSet;
-                table = ds.Tables[0];
-                combo.DataSource = table;
+                combo.DataSource = DataSet.Tables[0];
                 combo.ValueMember = "ID";
                 combo.DisplayMember = "Name";
                 combo.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
@@ -240,10 +236,10 @@ namespace IXVATO
             menuPermissions.SetParameter("Deleted", false);
             DataTable dtp = menuPermissions.DataTable;
             foreach (DataRow drp in dtp.Rows){
-                int I = 0;
-                int.TryParse(drp["Permission"].ToString(), out I);
-                bool vis = Visible(I);
-                bool en = Enabled(I);
+                int permission = 0;
+                int.TryParse(drp["Permission"].ToString(), out permission);
+                bool vis = Visible(permission);
+                bool en = Enabled(permission);
                 string nodeName = drp["NodeName"].ToString();
                 foreach (TreeNode node in treeView.Nodes){
                     CallRecursive(treeView, vis, en, nodeName);
@@ -454,9 +450,9 @@ namespace IXVATO
             Color forecolor = Color.Black;
             Color backcolor = Color.White;
             bool selected = i == tc.SelectedIndex;
-            // TabAlignment Left = 2 and Right = 3. The tab is drawn into a bitmap so it can be
-            // rotated as a whole.
-            bool rotate = (int)tc.Alignment >= 2;//if this is not TabAlignment.Top or TabAlignment.Bottom then rotate = true
+            // Left and Right follow Top and Bottom in TabAlignment. The tab is drawn into a bitmap
+            // so it can be rotated as a whole.
+            bool rotate = tc.Alignment >= TabAlignment.Left;//if this is not TabAlignment.Top or TabAlignment.Bottom then rotate = true
             //Getting Tab image
             Image img = null;
             if (tc.ImageList != null)
@@ -617,9 +613,9 @@ namespace IXVATO
                     menuPermissions.SetParameter("NodeName", node.Name);
                     // Only a disabled level (1 or 3) stops the form from opening. Hidden but
                     // enabled (2) still opens.
-                    int Per = 4;
-                    int.TryParse(menuPermissions.Columns["Permission"].Value.ToString(), out Per);
-                    if (!Permission.Enabled(Per))
+                    int permission = 4;
+                    int.TryParse(menuPermissions.Columns["Permission"].Value, out permission);
+                    if (!Permission.Enabled(permission))
                     {
                         if (tabControl.Parent is Form)
                         {

@@ -12,7 +12,7 @@ namespace IXVATO
         public PermissionGroups()
             : base()
         {
-            Connection = new SqlConnection(Properties.Settings.Default.Connection.ToString());
+            Connection = new SqlConnection(Properties.Settings.Default.Connection);
             AllowUserToAddRow = true;
             AllowUserToDeleteRow = true;
         }
@@ -55,7 +55,7 @@ namespace IXVATO
         {
             bool admin = false;
             // A missing or unparsable value counts as not admin.
-            bool.TryParse(Columns["Admin"].ValueForID(groupID).ToString(), out admin);
+            bool.TryParse(Columns["Admin"].ValueForID(groupID), out admin);
             return admin;
         }
     }

@@ -45,10 +45,10 @@ namespace IXVATO
 
         public override void BindColumnsToControls()
         {
-            Users Users = new Users();
+            Users users = new Users();
 
             // The combo box shows the user Name and stores the user ID.
-            this.Columns["UserID"].BindToControl(Users.ComboBox("Name", "ID", false));
+            this.Columns["UserID"].BindToControl(users.ComboBox("Name", "ID", false));
         }
     }
 }

@@ -44,7 +44,7 @@ namespace IXVATO
             if (UpdateTimer.Interval > 0)
                 cboUpateInterval.SelectedValue = _UpdateTimer.Interval;
 
-            lblCurrentVersion.Text = Version.Current().ToString();
+            lblCurrentVersion.Text = Version.Current();
             lblAvailableVersion.Text = Language.GetString(LStrings.None);
             lblRequiredVersion.Text = string.Empty;
 
@@ -104,14 +104,14 @@ namespace IXVATO
 
         private void btnReminde_Click(object sender, EventArgs e)
         {
-            int intervalId = 0;
-            if (int.TryParse(this.cboUpateInterval.SelectedValue?.ToString(), out intervalId))
+            int interval = 0;
+            if (int.TryParse(this.cboUpateInterval.SelectedValue?.ToString(), out interval))
             {
                 _UpdateTimer.Enabled = true;
                 // WinForms Timer.Interval is in milliseconds, so an IntervalWert of 3600000
                 // reminds again after one hour.
-                _UpdateTimer.Interval = intervalId;
-                Properties.Settings.Default.Interval = intervalId;
+                _UpdateTimer.Interval = interval;
+                Properties.Settings.Default.Interval = interval;
                 Properties.Settings.Default.Automatic = true;
 
                 this.Close();

@@ -9,7 +9,7 @@ namespace IXVATO
         private static int _ID;
         private static string _Name;
         private static int _GroupID;
-        private static bool _IsSuperAdmin;
+        private static bool _IsAdmin;
         private static string _Email;
 
         public static string Email { get { return _Email; } }
@@ -62,13 +62,13 @@ namespace IXVATO
         /// </summary>
         public static bool IsAdmin
         {
-            // Every read queries the database again, and _IsSuperAdmin only holds the last result.
+            // Every read queries the database again, and _IsAdmin only holds the last result.
             get
             {
                 PermissionGroups permissionGroups = new PermissionGroups();
-                _IsSuperAdmin = permissionGroups.IsAdmin(_GroupID);
+                _IsAdmin = permissionGroups.IsAdmin(_GroupID);
 
-                return _IsSuperAdmin;
+                return _IsAdmin;
             }
         }
 

@@ -44,8 +44,8 @@ namespace IXVATO
 
         public override void BindColumnsToControls()
         {
-            PermissionGroups MyPermissionGroups = new PermissionGroups();
-            Columns["GroupID"].BindToControl(MyPermissionGroups.ComboBox("Name", "ID", false));
+            PermissionGroups permissionGroups = new PermissionGroups();
+            Columns["GroupID"].BindToControl(permissionGroups.ComboBox("Name", "ID", false));
         }
 
         public string UserName(int ID)
