@@ -49,21 +49,16 @@ namespace IXVATO
 
         private void RaisEventOnBindingColumnsToControls()
         {
-            object o = new object();
             OnBindingColumnsToControls(this);
         }
 
         private void RaiseEvent()
         {
-            object o = new object();
-
             OnCurrentIDChanged(this);
         }
 
         private void RaiseEventOnRowAdded()
         {
-            object o = new object();
-
             OnNewRowAdded(this);
         }
         #endregion

@@ -231,13 +231,12 @@ namespace IXVATO
                 // In that case the assembly's product version is used instead.
                 if (ApplicationDeployment.IsNetworkDeployed == true)
                 {
-                    ApplicationDeployment ad;
-                    ad = ApplicationDeployment.CurrentDeployment;
+                    ApplicationDeployment ad = ApplicationDeployment.CurrentDeployment;
                     Version = ad.CurrentVersion.ToString();
                 }
                 else
                 {
-                    Version = System.Windows.Forms.Application.ProductVersion.ToString();
+                    Version = System.Windows.Forms.Application.ProductVersion;
                 }
 
                 // The instance's parameters carry the column values for the new row. Any earlier

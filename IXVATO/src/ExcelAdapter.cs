@@ -15,7 +15,7 @@ namespace IXVATO
         {
             Cursor.Current = Cursors.WaitCursor;
             FolderBrowserDialog dlg = new FolderBrowserDialog();
-            string Path = string.Empty;
+            string FileName = string.Empty;
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 string FilePath = string.Empty;
@@ -25,7 +25,7 @@ namespace IXVATO
 
                 // Removes the "dbo." schema prefix from the table name so it does not end up in
                 // the file name.
-                Path = ((tbl.TableName).Replace("dbo.","")) + "_Export_" + Ext;
+                FileName = ((tbl.TableName).Replace("dbo.","")) + "_Export_" + Ext;
 
                 FilePath = dlg.SelectedPath;
                 bool UseFormating = false;
@@ -36,8 +36,8 @@ namespace IXVATO
                 }
 
                 // The grid export is always called with a header and with visible columns only.
-                if (ExportTableFromDataGridView(tbl, FilePath, Path, true, true, UseFormating))
-                    MessageBox.Show("Tabele unter dem Namen: " + Path + " exportiert.", "Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (ExportTableFromDataGridView(tbl, FilePath, FileName, true, true, UseFormating))
+                    MessageBox.Show("Tabele unter dem Namen: " + FileName + " exportiert.", "Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             Cursor.Current = Cursors.Default;
         }
@@ -346,8 +346,7 @@ namespace IXVATO
             System.Data.OleDb.OleDbConnection con = new System.Data.OleDb.OleDbConnection(connectionString);
             // In OLE DB, a worksheet is addressed as its name followed by "$" in square brackets.
             System.Data.OleDb.OleDbDataAdapter oleAdpt = new System.Data.OleDb.OleDbDataAdapter(string.Format("select * from [{0}$]", sheets), con);
-            DataSet ds = new DataSet();
-            // Fill opens and closes the connection itself. The DataSet created above is not used.
+            // Fill opens and closes the connection itself.
             oleAdpt.Fill(dtexcel); //fill excel data into dataTable                    
             return dtexcel;
         }

@@ -175,21 +175,21 @@ namespace IXVATO
 
                 if ((dt.Columns.Count == 0)) return null;
 
-                foreach (DataGridViewRow dr in dgv.Rows)
+                foreach (DataGridViewRow dgvRow in dgv.Rows)
                 {
                     // The grid's blank row for new entries is no record.
-                    if (dr.IsNewRow) continue;
-                    DataRow dr2 = dt.NewRow();
+                    if (dgvRow.IsNewRow) continue;
+                    DataRow row = dt.NewRow();
 
                     foreach (DataColumn column in dt.Columns)
                     {
                         // FormattedValue stores the displayed text, so every DataTable column
                         // holds strings, not the source types.
-                        dr2[column.ColumnName] = dr.Cells[column.ColumnName].FormattedValue;
+                        row[column.ColumnName] = dgvRow.Cells[column.ColumnName].FormattedValue;
                     }
 
 
-                    dt.Rows.Add(dr2);
+                    dt.Rows.Add(row);
                 }
 
                 return dt;

@@ -55,7 +55,6 @@ namespace IXVATO
             String fileNameString = fileName + extension;
 
             String filePathString = Path.Combine(path, fileNameString);
-            string filePath00 = filePathString;
 
             // FileMode.Create overwrites an existing file of the same name.
             using (FileStream fs = new FileStream(filePathString, FileMode.Create))
@@ -64,7 +63,7 @@ namespace IXVATO
 
             }
 
-            return filePath00;
+            return filePathString;
         }
 
 

@@ -17,8 +17,7 @@ namespace IXVATO
         {
             string path = string.Empty;
 
-            DateTime date = new DateTime();
-            date = DateTime.Now;
+            DateTime date = DateTime.Now;
             // The folder is created on demand; this part lies outside the try, so a bad path
             // throws to the caller.
             if (!Directory.Exists(folderPath)) Directory.CreateDirectory(folderPath);
@@ -39,10 +38,7 @@ namespace IXVATO
                 captureGraphics.CopyFromScreen(System.Windows.Forms.SystemInformation.VirtualScreen.Location, Point.Empty, captureBitmap.Size);
                 captureGraphics.Dispose();
 
-                Stream s = new MemoryStream();
-                captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Jpeg);
                 captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
-                s.Position = 0;
                 captureBitmap.Dispose();
 
             }
@@ -61,12 +57,9 @@ namespace IXVATO
         {
             string path = string.Empty;
 
-            DateTime date = new DateTime();
-            date = DateTime.Now;
             if (!Directory.Exists(folderPath)) Directory.CreateDirectory(folderPath);
 
-            var fileName2 = fileName + extension;
-            path = folderPath + "\\" + fileName2;
+            path = folderPath + "\\" + fileName + extension;
             try
             {
                 //Creating a new Bitmap object
@@ -76,38 +69,29 @@ namespace IXVATO
                 captureGraphics.CopyFromScreen(System.Windows.Forms.SystemInformation.VirtualScreen.Location, Point.Empty, captureBitmap.Size);
                 captureGraphics.Dispose();
 
-                Stream s = new MemoryStream();
                 switch (extension)
                 {
                     case ".bmp":
-                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Bmp);
                         captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Bmp);
                         break;
                     case ".jpg":
-                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Jpeg);
                         captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
                         break;
                     case ".gif":
-                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Gif);
                         captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Gif);
                         break;
                     // Only ".tiff" is matched; ".tif" falls to the JPEG default.
                     case ".tiff":
-                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Tiff);
                         captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Tiff);
                         break;
                     case ".png":
-                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Png);
                         captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
                         break;
                     default:
-                        captureBitmap.Save(s, System.Drawing.Imaging.ImageFormat.Jpeg);
                         captureBitmap.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
                         break;
                 }
 
-
-                s.Position = 0;
                 captureBitmap.Dispose();
 
             }
