@@ -18,9 +18,8 @@ namespace IXVATODemoProject
             // run.
             var sqlConnectionForm = new SQLConnectionForm(Settings.Default.Connection);
             sqlConnectionForm.ShowDialog();
-            var dialogResult = sqlConnectionForm.DialogResult == DialogResult.OK;
             // Cancelling exits before anything is saved or initialized.
-            if (!dialogResult) return;
+            if (sqlConnectionForm.DialogResult != DialogResult.OK) return;
             Settings.Default.Connection = sqlConnectionForm.ConnectionString;
             Settings.Default.Save();
             // The library and the demo assembly are both started with the same saved connection
@@ -29,9 +28,8 @@ namespace IXVATODemoProject
             Initialization.Start(Assembly.Load("IXVATODemoProject"), Settings.Default.Connection);
             Language.SetLanguage(Languages.EN);
 
-            dialogResult = User.UserSuccessfullyLoged;
             // MainForm only runs after a successful login.
-            if (!dialogResult) return;
+            if (!User.UserSuccessfullyLoged) return;
             Application.Run(new MainForm());
         }
     }
