@@ -204,16 +204,16 @@ namespace IXVATO
         /// </summary>
         private static void ServerSave(Table tbl)
         {
-            Column WIDTH = TblSettings.Columns["ColumnWith"];
-            Column INDEX = TblSettings.Columns["ColumnIndex"];
+            Column widthColumn = TblSettings.Columns["ColumnWith"];
+            Column indexColumn = TblSettings.Columns["ColumnIndex"];
 
             for (int i = 0; i < tbl.DataGridView.Columns.Count; i++)
             {
                  if (tbl.DataGridView.Columns[i] != null)
                 {
                     DataGridViewColumn clmn = tbl.DataGridView.Columns[i];
-                    WIDTH.Save(TblSettings, tbl.Columns[i].SettingsID, clmn.Width, "ID", SqlDbType.Int);
-                    INDEX.Save(TblSettings, tbl.Columns[i].SettingsID, clmn.DisplayIndex, "ID", SqlDbType.Int);
+                    widthColumn.Save(TblSettings, tbl.Columns[i].SettingsID, clmn.Width, "ID", SqlDbType.Int);
+                    indexColumn.Save(TblSettings, tbl.Columns[i].SettingsID, clmn.DisplayIndex, "ID", SqlDbType.Int);
                 }
                 else
                      break;

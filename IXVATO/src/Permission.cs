@@ -658,7 +658,7 @@ namespace IXVATO
                     frm.Cursor = Cursors.Default;
                 }
             }
-            catch (Exception X) { ErrorLog.Log(X, new StackFrame(), true, "OpenForm"); }
+            catch (Exception ex) { ErrorLog.Log(ex, new StackFrame(), true, "OpenForm"); }
         }
 
         public static void OpenForm(Form parentForm, Form formToOpen)
